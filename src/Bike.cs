@@ -98,15 +98,15 @@ public class Bike : MonoBehaviour
 			// over a wheelie.
 			if(!frontWheelStatus.grounded && !backWheelStatus.grounded)
 			{
-				mtimer.setState(GlobalVar.STATE_IN_AIR);
+				mtimer.setState(GlobalVar.STATE_INAIR);
 			}
 			else if(!frontWheelStatus.grounded)
 			{
-				mtimer.setState(GlobalVar.STATE_BACK_WHEELIE);
+				mtimer.setState(GlobalVar.STATE_BACKWHEELIE);
 			}
 			else if(!backWheelStatus.grounded)
 			{
-				mtimer.setState(GlobalVar.STATE_FRONT_WHEELIE);
+				mtimer.setState(GlobalVar.STATE_FRONTWHEELIE);
 			}
 			else
 			{

@@ -382,14 +382,12 @@ public class PolygonTester : MonoBehaviour {
 			}
 		}
 
-		// using Triangulator class for conaval convex triangulation
-		Triangulator tr = new Triangulator (vertices2D); 
-		int[] indices = tr.Triangulate();
-		
 		// 2d to 3d vertice conversion
 		Vector3[] vertices = new Vector3[vertices2D.Length];
 		for (int i = 0; i < vertices.Length; i++)
 			vertices[i] = new Vector3(vertices2D[i].x, vertices2D[i].y, 0);
+		// using Triangulate for conaval convex triangulation
+		int[] indices = Triangulate.Points (new List<Vector3> (vertices));
 		
 		Mesh objMesh = new Mesh ();
 		objMesh.vertices = vertices;
@@ -530,12 +528,10 @@ public class PolygonTester : MonoBehaviour {
 		// The strip sits 0.1 in front of the block so it draws over the block's surface.
 		go.transform.position = new Vector3(0, 0, -0.1f);
 		
-		Triangulator tr = new Triangulator (vertices2D); // triangulate!
-		int[] indices = tr.Triangulate();
-		
 		Vector3[] vertices = new Vector3[vertices2D.Length];
 		for (int i = 0; i < vertices.Length; i++)
 			vertices[i] = new Vector3(vertices2D[i].x, vertices2D[i].y, 0);
+		int[] indices = Triangulate.Points (new List<Vector3> (vertices)); // triangulate!
 		
 		Mesh objMesh = new Mesh ();
 		objMesh.vertices = vertices;

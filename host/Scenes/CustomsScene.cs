@@ -1,0 +1,1 @@
+public static class CustomsScene { public static void Build() { } }

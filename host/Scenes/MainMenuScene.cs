@@ -1,0 +1,1 @@
+public static class MainMenuScene { public static void Build() { } }

@@ -1,0 +1,18 @@
+/*
+ * Pad buttons that PadController reads from a ControllerPacket.
+ */
+public enum ControllerButtons {
+	LAS_BUTTON,
+	RAS_BUTTON,
+	BUTX,
+	BUTY,
+	BUTA,
+	BUTB,
+	UP,
+	DOWN,
+	LEFT,
+	RIGHT,
+	LEFTTOP,
+	RIGHTTOP,
+	PAUSE
+}

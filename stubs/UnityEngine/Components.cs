@@ -1,0 +1,153 @@
+// Stand-in for the Unity engine's UnityEngine API (not the engine): physics, rendering, audio and other
+// component and asset data holders. No physics simulation and no drawing.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity;
+		public float mass = 1f, maxAngularVelocity = 7f;
+		public bool isKinematic, useGravity = true, useConeFriction;
+		public RigidbodyConstraints constraints;
+
+		// Impulse: change = f / mass; VelocityChange: f; Force and Acceleration over one fixed step.
+		Vector3 Change(Vector3 f, ForceMode mode)
+		{
+			float k = mode == ForceMode.VelocityChange ? 1f : mode == ForceMode.Impulse ? 1f / mass
+				: mode == ForceMode.Force ? Time.fixedDeltaTime / mass : Time.fixedDeltaTime;
+			return isKinematic ? Vector3.zero : f * k;
+		}
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity = velocity + Change(force, mode); }
+		// No inertia tensor: torque changes the angular velocity like a force changes the velocity.
+		// angularVelocity is kept within maxAngularVelocity as the engine does.
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+		{
+			var w = angularVelocity + Change(torque, mode);
+			angularVelocity = w.magnitude > maxAngularVelocity ? w.normalized * maxAngularVelocity : w;
+		}
+		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
+		public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }
+	}
+
+	public struct JointSpring { public float spring, damper, targetPosition; }
+
+	public class Joint : Component
+	{
+		public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
+	}
+	public class HingeJoint : Joint
+	{
+		public JointSpring spring;
+		public bool useSpring;
+	}
+
+	public class PhysicMaterial : Object
+	{
+		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
+		public PhysicMaterial() { }
+		public PhysicMaterial(string name) { this.name = name; }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public PhysicMaterial sharedMaterial;
+	}
+	public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
+
+	// A contact the host delivers with OnCollisionEnter/OnCollisionExit.
+	public class Collision
+	{
+		public GameObject gameObject;
+		public Collision() { }
+		public Collision(GameObject other) { gameObject = other; }
+		public Collider collider { get { return gameObject?.GetComponent<Collider>(); } }
+		public Transform transform { get { return gameObject?.transform; } }
+	}
+
+	public class Sprite : Object { }
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Vector2 mainTextureScale = new Vector2(1, 1);
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true, castShadows = true, receiveShadows = true;
+		public Material sharedMaterial;
+		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
+		public int[] triangles = new int[0];
+		public Vector2[] uv = new Vector2[0];
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
+		public void RecalculateNormals()
+		{
+			var n = new Vector3[vertices.Length];
+			for (int i = 0; i + 2 < triangles.Length; i += 3)
+			{
+				Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
+				var f = Vector3.Cross(b - a, c - a);
+				for (int j = 0; j < 3; j++) n[triangles[i + j]] = n[triangles[i + j]] + f;
+			}
+			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+			normals = n;
+		}
+		public void RecalculateBounds() { }
+		public void Optimize() { }
+	}
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+	}
+
+	public class AudioClip : Object { }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+		{
+			Console.WriteLine("PlayClipAtPoint " + (clip == null ? "null" : clip.name) + " at " + position);
+		}
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f;
+		public Rect rect = new Rect(0, 0, 1, 1);
+	}
+
+	public class Animator : Behaviour { }
+
+	public class ParticleSystem : Component
+	{
+		public float emissionRate = 10f;
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+}
