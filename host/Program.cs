@@ -198,6 +198,7 @@ public static class Program
 		UISprite sprite = t.GetComponent<UISprite>();
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		UISlider slider = t.GetComponent<UISlider>();
+		SpriteRenderer renderer = t.GetComponent<SpriteRenderer>();
 		if (label != null)
 			text += " \"" + label.text + "\"";
 		if (sprite != null)
@@ -206,8 +207,12 @@ public static class Program
 			text += " toggle=" + toggle.value;
 		if (slider != null)
 			text += " slider=" + slider.value.ToString("0.##", inv);
-		if (label == null && sprite == null && toggle == null && slider == null)
+		if (renderer != null)
+			text += " sprite=" + (renderer.sprite == null ? "none" : renderer.sprite.name) + " color=" + renderer.color;
+		if (label == null && sprite == null && toggle == null && slider == null && renderer == null)
 			text += " " + t.position;
+		if (UICamera.selectedObject == t.gameObject)
+			text += " (selected)";
 		Console.WriteLine(text);
 		for (int i = 0; i < t.childCount; i++)
 			Show(t.GetChild(i), indent + "  ");

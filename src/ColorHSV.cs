@@ -81,9 +81,8 @@ internal class ColorHSV
 		if (s == 0f)
 			return new Color(v, v, v, a);
 
-		float hue = h / 60f;
-		// Integer sector 0..5; hue 360 gives 6 and lands in default, which matches sector 5 at
-		// f=0, i.e. red.
+		float hue = (h % 360f) / 60f;
+		// Integer sector 0..5; hue 360 wraps to 0, i.e. red.
 		int i = (int)Mathf.Floor(hue);
 		float f = hue - i;
 		float x = v;

@@ -566,7 +566,7 @@ public class GameController : MonoBehaviour {
 		} else {
 			// In a tournament a replay is always handed to the recorder, along with saveFinish's
 			// result.
-			recorder.SaveTournamentReplay ( statisticsCollector.saveFinish (currentLevel, mtimer.playTime) ,StatisticsCollector.getCurrentPackStatic (), currentLevel);
+			recorder.SaveTournamentReplay ( statisticsCollector.saveFinish (currentLevel, mtimer.playTime) ,StatisticsCollector.getCurrentPackStaticTournament (), currentLevel);
 		}
 		
 		cameraTarget.EndGame();
@@ -894,7 +894,7 @@ public class GameController : MonoBehaviour {
 			                touchControllManager.currentControllSheme(), statisticsCollector.getUserLevelRecord(currentLevel, statisticsCollector.current_pack), 
 			                null, thumbPath, recordingFinished );
 		} else {
-			pauseMenu.InitTournament (false, mtimer.getCurrentTime(), GlobalLevelVars.getLevelName(currentLevel, StatisticsCollector.getCurrentPackStatic()), 
+			pauseMenu.InitTournament (false, mtimer.getCurrentTime(), GlobalLevelVars.getLevelName(currentLevel, StatisticsCollector.getCurrentPackStaticTournament()), 
 			                currentLevel, mtimer.getCurrentTimeFloat(), secrets, 
 			                touchControllManager.currentControllSheme(), statisticsCollector.getUserLevelRecord(currentLevel, statisticsCollector.current_pack), 
 			                null, thumbPath, recordingFinished );

@@ -1,12 +1,10 @@
 /*
- * Named notifications between components. An observer is held once per name; posting calls the
- * method of that name on each live observer, passing the Notification when the method takes one
- * parameter and nothing when it takes none. Destroyed observers are dropped, and observers on
- * inactive objects are skipped, as with SendMessage.
+ * Named notifications between components. An observer is held once per name; posting sends the
+ * message of that name to each live observer, with the Notification as the argument for methods
+ * that take one. Destroyed observers are dropped.
  */
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class NotificationCenter {
@@ -64,33 +62,8 @@ public class NotificationCenter {
 		Notification notification = new Notification(aSender, aName, aData);
 		foreach (Component observer in list.ToArray())
 		{
-			if (observer == null || !observer.gameObject.activeInHierarchy)
-				continue;
-			Send(observer, aName, notification);
-		}
-	}
-
-	static void Send(Component observer, string name, Notification notification)
-	{
-		BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		for (System.Type t = observer.GetType(); t != null; t = t.BaseType)
-		{
-			foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
-			{
-				if (m.Name != name)
-					continue;
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0)
-				{
-					m.Invoke(observer, BindingFlags.DoNotWrapExceptions, null, null, null);
-					return;
-				}
-				if (ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(typeof(Notification)))
-				{
-					m.Invoke(observer, BindingFlags.DoNotWrapExceptions, null, new object[] { notification }, null);
-					return;
-				}
-			}
+			if (observer != null)
+				observer.SendMessage(aName, notification, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -83,8 +83,8 @@ public class TouchControllManager : MonoBehaviour
     }
 
     /// <summary>
-    /// In showcase mode a gamepad start shows the controls and hides the prompt. Outside showcase
-    /// mode a gamepad start only stops the accelerometer tween animation.
+    /// In showcase mode a touch start shows the controls and hides the prompt. Outside showcase
+    /// mode a touch start only stops the accelerometer tween animation.
     /// </summary>
     public void StartClicked(bool showcase)
     {
@@ -92,7 +92,7 @@ public class TouchControllManager : MonoBehaviour
         {
             switch(sheme)
             {
-                case GlobalVar.CONTROLL_SHEME_GAMEPAD:
+                case GlobalVar.CONTROLL_SHEME_TOUCH:
                     ShowStartLabel(false);
                     Show(true);
                     if(showTraining){
@@ -101,7 +101,7 @@ public class TouchControllManager : MonoBehaviour
                     }
                     break;
 
-                case GlobalVar.CONTROLL_SHEME_TOUCH:
+                case GlobalVar.CONTROLL_SHEME_GAMEPAD:
                     ShowStartLabel(false);
                     break;
             }
@@ -110,11 +110,11 @@ public class TouchControllManager : MonoBehaviour
         {
              switch(sheme)
             {
-                case GlobalVar.CONTROLL_SHEME_GAMEPAD:
+                case GlobalVar.CONTROLL_SHEME_TOUCH:
                     stopAccelTween();
                     break;
 
-                case GlobalVar.CONTROLL_SHEME_TOUCH:
+                case GlobalVar.CONTROLL_SHEME_GAMEPAD:
                     ShowStartLabel(false);
                     break;
             }

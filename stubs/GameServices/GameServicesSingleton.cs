@@ -1,6 +1,7 @@
 // Stand-in for the game-services plug-in wrapper (sign-in, cloud save, achievements, ads; not the real services):
-// logs what it is asked; the cloud slot is the file cloud.json in persistentDataPath.
+// logs what it is asked; the cloud slot is the file cloud.json in persistentDataPath, answered a frame later.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -31,17 +32,25 @@ public class GameServicesSingleton : Singleton<GameServicesSingleton>
 	{
 		Log("SaveCloudState " + CloudPath);
 		File.WriteAllText(CloudPath, json);
+		StartCoroutine(Done(null));
+	}
+
+	// The services answer later, as over the network: a frame later the loaded state is handed on and "SaveDone" posted.
+	IEnumerator Done(string loaded)
+	{
+		yield return null;
+		if (loaded != null)
+			Singleton<pelsaNiaPlayerPrefs>.Instance.SavePrefsFromCloud(loaded);
 		NotificationCenter.DefaultCenter.PostNotification(this, "SaveDone");
 	}
 
 	public void LoadCloudState()
 	{
 		Log("LoadCloudState " + CloudPath);
-		if (File.Exists(CloudPath))
-			Singleton<pelsaNiaPlayerPrefs>.Instance.SavePrefsFromCloud(File.ReadAllText(CloudPath));
-		else
+		string json = File.Exists(CloudPath) ? File.ReadAllText(CloudPath) : null;
+		if (json == null)
 			Log("no cloud save");
-		NotificationCenter.DefaultCenter.PostNotification(this, "SaveDone");
+		StartCoroutine(Done(json));
 	}
 
 	public void UnlockAchivement(string id)

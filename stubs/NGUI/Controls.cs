@@ -76,6 +76,7 @@ public class UISlider : MonoBehaviour
 			float v = Mathf.Max(0f, Mathf.Min(1f, value));
 			if (mValue == v) return;
 			mValue = v;
+			if (!enabled || !gameObject.activeInHierarchy) return;
 			UISlider prev = current;
 			current = this;
 			EventDelegate.Execute(onChange);

@@ -125,8 +125,9 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		// Starting and stopping print, as there is no sound to hear.
+		public void Play() { if (!isPlaying) Console.WriteLine("AudioSource " + name + " plays " + (clip == null ? "null" : clip.name)); isPlaying = true; }
+		public void Stop() { if (isPlaying) Console.WriteLine("AudioSource " + name + " stops"); isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
 		{
 			Console.WriteLine("PlayClipAtPoint " + (clip == null ? "null" : clip.name) + " at " + position);
