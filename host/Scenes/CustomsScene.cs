@@ -22,41 +22,41 @@ public static class CustomsScene
 		cc.levelController.game = false;
 
 		// The preview bike: wheels, body and helmet sprites set by CustomPlayer.
-		GameObject bike = Make("Bike", null, 0, 1);
+		GameObject bike = Parts.Node("Bike", null, 0, 1);
 		cc.bike = bike.AddComponent<CustomPlayer>();
-		cc.bike.body = Make("Body", bike.transform).AddComponent<SpriteRenderer>();
-		cc.bike.frontWheel = Make("FrontWheel", bike.transform, 0.8f, -0.5f).AddComponent<SpriteRenderer>();
-		cc.bike.backWheel = Make("BackWheel", bike.transform, -0.8f, -0.5f).AddComponent<SpriteRenderer>();
-		cc.bike.helmet = Make("Helmet", bike.transform, 0, 1).AddComponent<SpriteRenderer>();
+		cc.bike.body = Parts.Node("Body", bike.transform).AddComponent<SpriteRenderer>();
+		cc.bike.frontWheel = Parts.Node("FrontWheel", bike.transform, 0.8f, -0.5f).AddComponent<SpriteRenderer>();
+		cc.bike.backWheel = Parts.Node("BackWheel", bike.transform, -0.8f, -0.5f).AddComponent<SpriteRenderer>();
+		cc.bike.helmet = Parts.Node("Helmet", bike.transform, 0, 1).AddComponent<SpriteRenderer>();
 
-		cc.loadingScreen = Label("Loading", null, "Loading...").gameObject;
+		cc.loadingScreen = Parts.Label("Loading", null, "Loading...").gameObject;
 		cc.loadingScreen.SetActive(false);
 
 		// The shop's UI, shown by the controller's Start.
-		Transform ui = Make("CustomsPanel", null).transform;
+		Transform ui = Parts.Node("CustomsPanel", null).transform;
 		cc.curtomsPanel = ui.gameObject;
 		cc.curtomsPanel.SetActive(false);
 		Counter("Tickets", ui, true, false);
 		Counter("Secrets", ui, false, true);
 
-		GameObject wheelsTab = Button("WheelsSelect", ui, "Wheels", cc, "WheelsSelect");
-		GameObject helmetTab = Button("HelmetSelect", ui, "Helmets", cc, "HelmetSelect");
-		GameObject colorTab = Button("ColorSelect", ui, "Color", cc, "ColorSelect");
+		GameObject wheelsTab = Parts.TextButton("WheelsSelect", ui, "Wheels", cc, "WheelsSelect").gameObject;
+		GameObject helmetTab = Parts.TextButton("HelmetSelect", ui, "Helmets", cc, "HelmetSelect").gameObject;
+		GameObject colorTab = Parts.TextButton("ColorSelect", ui, "Color", cc, "ColorSelect").gameObject;
 		cc.defaultBtn = wheelsTab;
 
-		GameObject select = Button("SelectButton", ui, "Select", cc, "Select");
+		GameObject select = Parts.TextButton("SelectButton", ui, "Select", cc, "Select").gameObject;
 		select.SetActive(false);
 		cc.selectbtn = select.GetComponent<UILabel>();
-		cc.errorStatus = Label("ErrorStatus", ui, "");
+		cc.errorStatus = Parts.Label("ErrorStatus", ui, "");
 		cc.errorStatus.gameObject.SetActive(false);
 
-		cc.buyMenu = Make("BuyMenu", ui);
+		cc.buyMenu = Parts.Node("BuyMenu", ui);
 		cc.buyMenu.SetActive(false);
-		cc.ticketPriceLabel = Label("TicketPrice", cc.buyMenu.transform, "");
-		cc.secretPriceLabel = Label("SecretPrice", cc.buyMenu.transform, "");
-		GameObject buySecrets = Button("BuyWithSecrets", cc.buyMenu.transform, "Buy with secrets", cc, "BuyWithSecrets");
-		GameObject buyTickets = Button("BuyWithTickets", cc.buyMenu.transform, "Buy with tickets", cc, "BuyWithTickets");
-		cc.animators = new Animator[] { Make("TicketsBought", ui).AddComponent<Animator>(), Make("SecretsBought", ui).AddComponent<Animator>() };
+		cc.ticketPriceLabel = Parts.Label("TicketPrice", cc.buyMenu.transform, "");
+		cc.secretPriceLabel = Parts.Label("SecretPrice", cc.buyMenu.transform, "");
+		GameObject buySecrets = Parts.TextButton("BuyWithSecrets", cc.buyMenu.transform, "Buy with secrets", cc, "BuyWithSecrets").gameObject;
+		GameObject buyTickets = Parts.TextButton("BuyWithTickets", cc.buyMenu.transform, "Buy with tickets", cc, "BuyWithTickets").gameObject;
+		cc.animators = new Animator[] { Parts.Node("TicketsBought", ui).AddComponent<Animator>(), Parts.Node("SecretsBought", ui).AddComponent<Animator>() };
 		cc.animators[0].enabled = cc.animators[1].enabled = false;
 
 		// The lists: shop items in a clipped vertical scroll view, 100 units apart.
@@ -66,9 +66,9 @@ public static class CustomsScene
 		GameObject helmets = List("HelmetsPanel", ui, "HelmetItem", "h", 0, cc.helmetitems, cc, false, wheelsTab, select);
 		cc.stupidFuckingBicthes = new GameObject[] { cc.wheelitems[0].gameObject, cc.helmetitems[0].gameObject };
 
-		GameObject colors = Make("ColorContent", ui);
+		GameObject colors = Parts.Node("ColorContent", ui);
 		colors.SetActive(false);
-		GameObject slider = Make("ColorSlider", colors.transform);
+		GameObject slider = Parts.Node("ColorSlider", colors.transform);
 		cc.colorSlider = slider.AddComponent<UISlider>();
 		cc.colorSlider.onChange.Add(new EventDelegate(cc, "ColorChanged"));
 		cc.content = new GameObject[] { wheels, helmets, colors };
@@ -85,13 +85,13 @@ public static class CustomsScene
 
 	static GameObject List(string name, Transform ui, string itemName, string sprite, int first, ShopItem[] items, CustomsController cc, bool wheels, GameObject left, GameObject right)
 	{
-		GameObject panel = Make(name, ui, -300, 0);
+		GameObject panel = Parts.Node(name, ui, -300, 0);
 		panel.SetActive(false);
 		panel.AddComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
 		panel.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
 		for (int i = 0; i < items.Length; i++)
 		{
-			GameObject go = Make(itemName + i, panel.transform, 0, -100 * i);
+			GameObject go = Parts.Node(itemName + i, panel.transform, 0, -100 * i);
 			ShopItem item = items[i] = go.AddComponent<ShopItem>();
 			item.itemID = i;
 			item.spriteName = sprite + (i + first);
@@ -99,7 +99,7 @@ public static class CustomsScene
 			item.secretPrice = i;
 			go.AddComponent<UISprite>().spriteName = item.spriteName;
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "Clicked"));
-			item.locker = Make("Lock", go.transform);
+			item.locker = Parts.Node("Lock", go.transform);
 			item.locker.AddComponent<UISprite>().spriteName = "lock";
 			// Up and down are worked out by the binder from the item's place in the list.
 			pelsaNiaKeyBinder b = Bind(go, go, go, left, right);
@@ -110,31 +110,9 @@ public static class CustomsScene
 		return panel;
 	}
 
-	static GameObject Make(string name, Transform parent, float x = 0, float y = 0)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, 0);
-		return go;
-	}
-
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Make(name, parent).AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
-	static GameObject Button(string name, Transform parent, string text, MonoBehaviour target, string method)
-	{
-		GameObject go = Label(name, parent, text).gameObject;
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return go;
-	}
-
 	static void Counter(string name, Transform parent, bool ticket, bool secret)
 	{
-		StarCounterSelectMenu counter = Label(name, parent, "").gameObject.AddComponent<StarCounterSelectMenu>();
+		StarCounterSelectMenu counter = Parts.Label(name, parent, "").gameObject.AddComponent<StarCounterSelectMenu>();
 		counter.ticket = ticket;
 		counter.secret = secret;
 	}

@@ -21,47 +21,47 @@ public static class MainMenuScene
 		menuMusic.music.clip = new AudioClip { name = "MenuTheme" };
 
 		// A bike on the menu's backdrop, the camera following it and its turning wheel.
-		GameObject bike = Make("MenuBike", null);
-		GameObject cam = Make("MenuCamera", null, 0, 0, -10);
+		GameObject bike = Parts.Node("MenuBike", null);
+		GameObject cam = Parts.Node("MenuCamera", null, 0, 0, -10);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<CameraFollow2D>().target = bike.transform;
-		GameObject wheel = Make("MenuWheel", bike.transform);
+		GameObject wheel = Parts.Node("MenuWheel", bike.transform);
 		wheel.AddComponent<RotateObject>().axisSpeed = new Vector3(0, 0, -90);
-		Make("WheelMark", wheel.transform, 1, 0);
+		Parts.Node("WheelMark", wheel.transform, 1, 0);
 
 		// The UI root swaps in the SD or HD atlases for the screen.
-		GameObject ui = Make("UI", null);
+		GameObject ui = Parts.Node("UI", null);
 		AtlasReplacement atlas = ui.AddComponent<AtlasReplacement>();
 		atlas.referenceMenuAtlas = PlayerLoop.Prefab(new GameObject("MenuAtlas")).AddComponent<UIAtlas>();
 		atlas.referenceControllsAtlas = PlayerLoop.Prefab(new GameObject("ControllsAtlas")).AddComponent<UIAtlas>();
 
-		Label("StarsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>();
-		Label("TicketsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>().ticket = true;
-		Label("SecretsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>().secret = true;
+		Parts.Label("StarsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>();
+		Parts.Label("TicketsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>().ticket = true;
+		Parts.Label("SecretsCount", ui.transform, "0").gameObject.AddComponent<StarCounterSelectMenu>().secret = true;
 
-		GameObject stars = Make("StarsAnimator", ui.transform);
+		GameObject stars = Parts.Node("StarsAnimator", ui.transform);
 		stars.AddComponent<Animator>();
 		stars.AddComponent<StarsAnimatorHelper>();
 
-		GameObject enabler = Make("EnablerButton", ui.transform);
+		GameObject enabler = Parts.Node("EnablerButton", ui.transform);
 		Enabler en = enabler.AddComponent<Enabler>();
 		en.sprite = enabler.AddComponent<UISprite>();
 		en.sprite.spriteName = en.activated = "btn_active";
 		en.deactivated = "btn_inactive";
 
 		// The level list: a clipped horizontal scroll view, its wrap content labelling the cards.
-		GameObject levels = Make("LevelPanel", ui.transform);
+		GameObject levels = Parts.Node("LevelPanel", ui.transform);
 		levels.AddComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
 		levels.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Horizontal;
-		GameObject grid = Make("LevelGrid", levels.transform);
+		GameObject grid = Parts.Node("LevelGrid", levels.transform);
 		grid.AddComponent<DeadUiWrapContent>();
 		int n = GlobalLevelVars.getPackSize(MainMenuController.current_pack);
 		menu.levelCards = new GameObject[n];
 		for (int i = 0; i < n; i++)
 		{
-			GameObject card = Make("LevelCard" + i, grid.transform, 400 * i, 0);
+			GameObject card = Parts.Node("LevelCard" + i, grid.transform, 400 * i, 0);
 			card.AddComponent<LevelCard>().levelInt = i;
-			Label("Label", card.transform, "");
+			Parts.Label("Label", card.transform, "");
 			menu.levelCards[i] = card;
 		}
 		for (int i = 0; i < n; i++)
@@ -76,66 +76,43 @@ public static class MainMenuScene
 
 		Settings(ui.transform, menuMusic);
 
-		GameObject statistics = Make("Statistics", ui.transform);
+		GameObject statistics = Parts.Node("Statistics", ui.transform);
 		StatisticsController sc = statistics.AddComponent<StatisticsController>();
 		sc.mtimer = timer;
 		string[] names = { "PlayTime", "Coins", "Secrets", "Crashes", "Finishes", "Restarts", "AirTime", "BackWheelieTime", "FrontWheelieTime", "BackFlips", "FrontFlips" };
 		sc.labels = new UILabel[names.Length];
 		for (int i = 0; i < names.Length; i++)
-			sc.labels[i] = Label(names[i], statistics.transform, "");
+			sc.labels[i] = Parts.Label(names[i], statistics.transform, "");
 		statistics.SetActive(false);
 	}
 
 	static void Settings(Transform ui, MusicController menuMusic)
 	{
-		GameObject settings = Make("Settings", ui);
+		GameObject settings = Parts.Node("Settings", ui);
 		SettingsController s = settings.AddComponent<SettingsController>();
 		s.menuMusic = menuMusic;
 		s.destroyIos = new GameObject[0];
 		s.musicUIToggle = Toggle("MusicToggle", settings.transform, s, "MusicValueChanged");
 		s.sfxUIToggle = Toggle("SfxToggle", settings.transform, s, "SfxValueChanged");
-		s.handUILabel = Button("HandButton", settings.transform, GlobalVar.SETTINGS_RIGHT_HANDED, s, "HandValueChanged");
-		s.gameServiceLabel = Button("GameServiceButton", settings.transform, "Sign In", s, "GameServiceBtn");
-		Button("SaveButton", settings.transform, "Save to cloud", s, "SaveToCloud");
-		Button("LoadButton", settings.transform, "Load from cloud", s, "LoadFromCloud");
-		Button("ResetButton", settings.transform, "Reset progress", s, "ResetProgress");
-		Button("FacebookButton", settings.transform, "Facebook", s, "GoToFacebook");
-		Button("TwitterButton", settings.transform, "Twitter", s, "GoToTwitter");
-		Button("GPlusButton", settings.transform, "Google+", s, "GoToGPlus");
-		Button("WebsiteButton", settings.transform, "Website", s, "GoToWebsite");
-		s.loadingscreen = Make("LoadingScreen", settings.transform);
-		s.loadingText = Label("LoadingText", s.loadingscreen.transform, "Loading...");
+		s.handUILabel = Parts.TextButton("HandButton", settings.transform, GlobalVar.SETTINGS_RIGHT_HANDED, s, "HandValueChanged");
+		s.gameServiceLabel = Parts.TextButton("GameServiceButton", settings.transform, "Sign In", s, "GameServiceBtn");
+		Parts.TextButton("SaveButton", settings.transform, "Save to cloud", s, "SaveToCloud");
+		Parts.TextButton("LoadButton", settings.transform, "Load from cloud", s, "LoadFromCloud");
+		Parts.TextButton("ResetButton", settings.transform, "Reset progress", s, "ResetProgress");
+		Parts.TextButton("FacebookButton", settings.transform, "Facebook", s, "GoToFacebook");
+		Parts.TextButton("TwitterButton", settings.transform, "Twitter", s, "GoToTwitter");
+		Parts.TextButton("GPlusButton", settings.transform, "Google+", s, "GoToGPlus");
+		Parts.TextButton("WebsiteButton", settings.transform, "Website", s, "GoToWebsite");
+		s.loadingscreen = Parts.Node("LoadingScreen", settings.transform);
+		s.loadingText = Parts.Label("LoadingText", s.loadingscreen.transform, "Loading...");
 		s.loadingscreen.SetActive(false);
 		settings.SetActive(false);
-	}
-
-	static GameObject Make(string name, Transform parent, float x = 0, float y = 0, float z = 0)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, z);
-		return go;
-	}
-
-	static UILabel Label(string name, Transform parent, string text)
-	{
-		UILabel label = Make(name, parent).AddComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
-	// A button captioned by its own label, its click list wired to the method.
-	static UILabel Button(string name, Transform parent, string caption, MonoBehaviour target, string method)
-	{
-		UILabel label = Label(name, parent, caption);
-		label.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		return label;
 	}
 
 	// A toggle that starts checked, its change list wired to the method.
 	static UIToggle Toggle(string name, Transform parent, MonoBehaviour target, string method)
 	{
-		UIToggle toggle = Make(name, parent).AddComponent<UIToggle>();
+		UIToggle toggle = Parts.Node(name, parent).AddComponent<UIToggle>();
 		toggle.value = true;
 		toggle.onChange.Add(new EventDelegate(target, method));
 		return toggle;

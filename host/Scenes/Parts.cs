@@ -9,8 +9,19 @@ public static class Parts
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
+		{
 			go.transform.parent = parent;
+			go.transform.localPosition = Vector3.zero;
+		}
 		go.SetActive(active);
+		return go;
+	}
+
+	/// <summary>An object placed at a local position under its parent.</summary>
+	public static GameObject Node(string name, Transform parent, float x, float y, float z = 0)
+	{
+		GameObject go = Node(name, parent);
+		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
 	}
 
@@ -33,6 +44,14 @@ public static class Parts
 		if (target != null)
 			button.onClick.Add(new EventDelegate(target, method));
 		return button;
+	}
+
+	/// <summary>A button captioned by its own label, its click list wired to the method.</summary>
+	public static UILabel TextButton(string name, Transform parent, string caption, MonoBehaviour target, string method)
+	{
+		UILabel label = Label(name, parent, caption);
+		label.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+		return label;
 	}
 
 	public static AudioClip Clip(string name)
