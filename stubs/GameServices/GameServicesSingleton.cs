@@ -11,7 +11,6 @@ public class GameServicesSingleton : Singleton<GameServicesSingleton>
 	public bool signedIn;
 	public bool adShown;
 	public int backFlips, frontFlips;
-	public float inAirTime, backWheelieTime, inGameTime;
 	public List<string> achievements = new List<string>();
 
 	static void Log(string s) { Console.WriteLine("GameServices: " + s); }
@@ -72,9 +71,6 @@ public class GameServicesSingleton : Singleton<GameServicesSingleton>
 
 	public void checkTimeAchivements(float inAir, float backWheelie, float inGame)
 	{
-		inAirTime = inAir;
-		backWheelieTime = backWheelie;
-		inGameTime = inGame;
 		Log("checkTimeAchivements air " + inAir + " back wheelie " + backWheelie + " game " + inGame);
 	}
 

@@ -5,17 +5,13 @@ using UnityEngine;
 
 public class EventDelegate
 {
-	public delegate void Callback();
 	public MonoBehaviour target;
 	public string methodName;
-	Callback call;
 
-	public EventDelegate(Callback call) { this.call = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public void Execute()
 	{
-		if (call != null) { call(); return; }
 		if (target == null) return;
 		MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
 		if (m != null) m.Invoke(target, null);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
 {
-	public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
+	public enum Clipping { None, SoftClip }
 }
 
 public class UIPanel : MonoBehaviour
@@ -15,7 +15,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal, Vertical }
 	public Movement movement = Movement.Horizontal;
 	public bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
 	public bool canMoveVertically { get { return movement != Movement.Horizontal; } }
@@ -67,7 +67,7 @@ public static class NGUITools
 
 public class UICamera : MonoBehaviour
 {
-	public enum ControlScheme { Mouse, Touch, Controller }
+	public enum ControlScheme { Mouse, Controller }
 	public static ControlScheme currentScheme = ControlScheme.Mouse;
 	public static GameObject selectedObject;
 

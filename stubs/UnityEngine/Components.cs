@@ -4,13 +4,11 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32
 	}
 
 	public class Rigidbody : Component
@@ -20,7 +18,7 @@ namespace UnityEngine
 		public bool isKinematic, useGravity = true, useConeFriction;
 		public RigidbodyConstraints constraints;
 
-		// Impulse: change = f / mass; VelocityChange: f; Force and Acceleration over one fixed step.
+		// Impulse: change = f / mass; VelocityChange: f; Force over one fixed step.
 		Vector3 Change(Vector3 f, ForceMode mode)
 		{
 			float k = mode == ForceMode.VelocityChange ? 1f : mode == ForceMode.Impulse ? 1f / mass
@@ -53,14 +51,11 @@ namespace UnityEngine
 
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public PhysicMaterial sharedMaterial;
 	}
 	public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
@@ -68,18 +63,13 @@ namespace UnityEngine
 	// A contact the host delivers with OnCollisionEnter/OnCollisionExit.
 	public class Collision
 	{
-		public GameObject gameObject;
-		public Collision() { }
-		public Collision(GameObject other) { gameObject = other; }
-		public Collider collider { get { return gameObject?.GetComponent<Collider>(); } }
-		public Transform transform { get { return gameObject?.transform; } }
+		public Collision(GameObject other) { }
 	}
 
 	public class Sprite : Object { }
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Vector2 mainTextureScale = new Vector2(1, 1);
 	}
 
@@ -94,22 +84,11 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
+		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
-				var f = Vector3.Cross(b - a, c - a);
-				for (int j = 0; j < 3; j++) n[triangles[i + j]] = n[triangles[i + j]] + f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			normals = n;
-		}
+		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
+		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 		public void Optimize() { }
 	}

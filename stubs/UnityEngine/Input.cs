@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly HashSet<string> buttons = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly List<string> joysticks = new List<string>();
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static Vector3 acceleration { get; set; }
 		public static bool anyKeyDown { get { return anyDown; } }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 		public static bool GetButton(string name) { return buttons.Contains(name); }
 		public static string[] GetJoystickNames() { return joysticks.ToArray(); }
@@ -32,7 +31,7 @@ namespace UnityEngine
 		static float Keys(KeyCode a, KeyCode b) { return held.Contains(a) || held.Contains(b) ? 1f : 0f; }
 
 		// stand-in setters (host and tests)
-		public static void Press(KeyCode k) { held.Add(k); down.Add(k); anyDown = true; }
+		public static void Press(KeyCode k) { held.Add(k); anyDown = true; }
 		public static void Release(KeyCode k) { held.Remove(k); up.Add(k); }
 		public static void SetAxis(string name, float v) { axes[name] = v; }
 		public static void AddJoystick(string name) { joysticks.Add(name); }
@@ -42,7 +41,7 @@ namespace UnityEngine
 			if (!isDown) buttons.Remove(name);
 		}
 
-		internal static void EndFrame() { down.Clear(); up.Clear(); anyDown = false; }
+		internal static void EndFrame() { up.Clear(); anyDown = false; }
 		internal static void Reset()
 		{
 			EndFrame(); held.Clear(); buttons.Clear(); axes.Clear(); joysticks.Clear();
@@ -52,14 +51,10 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-		Mouse0 = 323, Mouse1 = 324,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11
+		RightShift = 303, LeftShift = 304
 	}
 }

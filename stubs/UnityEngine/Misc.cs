@@ -21,15 +21,11 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	public class AsyncOperation
-	{
-		public bool isDone { get { return PlayerLoop.pending < 0; } }
-	}
+	public class AsyncOperation { }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
-		public static string loadedLevelName { get; internal set; }
 
 		public static string persistentDataPath
 		{
@@ -62,8 +58,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		// Resources/<path>.* next to the binaries: a TextAsset gets the file's text, a Component type is made
 		// on a new prefab-like GameObject kept out of the scene, any other type is a new instance; missing: null.
@@ -118,7 +112,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 		}
 
 		public static Object FindObjectOfType(Type t) { var a = FindObjectsOfType(t); return a.Length > 0 ? a[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type t)
 		{
 			var r = new List<Object>();
@@ -44,7 +43,6 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, false, default, default); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, default, default); }
 
@@ -123,7 +121,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -133,7 +130,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
@@ -162,15 +158,6 @@ namespace UnityEngine
 		public Component[] GetComponents(Type t) { return comps.FindAll(c => t.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 		public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
 
-		public Component GetComponentInChildren(Type t)
-		{
-			if (!activeInHierarchy) return null;
-			var c = GetComponent(t);
-			if (c != null) return c;
-			foreach (Transform k in tr) if ((c = k.gameObject.GetComponentInChildren(t)) != null) return c;
-			return null;
-		}
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component GetComponentInParent(Type t)
 		{
 			for (var x = tr; x != null; x = x.parent)
@@ -184,10 +171,7 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (destroyed || !activeInHierarchy) return;
@@ -196,27 +180,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour m && !m.destroyed) got |= PlayerLoop.Send(m, methodName, value, true);
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public static GameObject Find(string path)
-		{
-			var parts = path.Split('/');
-			bool rooted = path.StartsWith("/");
-			foreach (var g in PlayerLoop.Scene())
-			{
-				if (!g.activeInHierarchy || g.name != parts[parts.Length - 1]) continue;
-				var t = g.tr;
-				int i = parts.Length - 2;
-				for (; i >= 0 && parts[i] != ""; i--)
-				{
-					t = t.parent;
-					if (t == null || t.name != parts[i]) break;
-				}
-				if (i >= 0 && parts[i] != "") continue;
-				if (rooted && t.parent != null) continue;
-				return g;
-			}
-			return null;
 		}
 	}
 
@@ -228,19 +191,11 @@ namespace UnityEngine
 		public override string name { get { return go?.name; } set { if (go != null) go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Camera camera { get { return go.camera; } }
-		public Collider collider { get { return go.collider; } }
 
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
 	}
 
@@ -254,7 +209,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -277,7 +232,6 @@ namespace UnityEngine
 			get { return par == null ? lr : par.rotation * lr; }
 			set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }

@@ -12,13 +12,11 @@ namespace UnityEngine
 		internal bool awoken, on, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartRoutine(this, routine); }
 		public void StopAllCoroutines() { PlayerLoop.routines.ForEach(r => { if (r.owner == this) r.done = true; }); }
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			PlayerLoop.invokes.Add(new PlayerLoop.Call { owner = this, name = methodName, next = Time.time + time, rate = repeatRate });
 		}
 		public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(c => c.owner == this); }
-		public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(c => c.owner == this && c.name == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -39,9 +37,8 @@ namespace UnityEngine
 	{
 		internal static double t;
 		internal static int frames;
-		public static float timeScale = 1f;
 		public static float time { get { return (float)t; } }
-		public static float deltaTime { get { return PlayerLoop.step * timeScale; } }
+		public static float deltaTime { get { return PlayerLoop.step; } }
 		public static float fixedDeltaTime { get { return PlayerLoop.step; } set { PlayerLoop.step = value; } }
 	}
 
@@ -83,7 +80,7 @@ namespace UnityEngine
 			foreach (var g in objects.ToArray())
 				if (!g.destroyed && g.transform.parent == null && !g.ddol) Kill(g);
 			objects.RemoveAll(g => g.destroyed);
-			sceneName = Application.loadedLevelName = scenes[index].name;
+			sceneName = scenes[index].name;
 			Application.loadedLevel = index;
 			loading = true;
 			try { scenes[index].build(); }
@@ -130,8 +127,8 @@ namespace UnityEngine
 			foreach (var g in objects) { g.destroyed = true; g.comps.ForEach(c => c.destroyed = true); }
 			objects.Clear(); doomed.Clear(); routines.Clear(); invokes.Clear();
 			pending = -1; loading = false; sceneName = null;
-			Application.loadedLevel = 0; Application.loadedLevelName = null;
-			Time.t = 0; Time.frames = 0; Time.timeScale = 1;
+			Application.loadedLevel = 0;
+			Time.t = 0; Time.frames = 0;
 			Input.Reset();
 			Resources.cache.Clear();
 		}

@@ -7,13 +7,11 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	public string type;
-	public string _name;
 	public float time = 1f;
 	public float delay;
-	public EaseType easeType = EaseType.linear;
 	public LoopType loopType = LoopType.none;
 	public bool isRunning;
 
@@ -42,10 +40,8 @@ public class iTween : MonoBehaviour
 		iTween t = target.AddComponent<iTween>();
 		t.type = type;
 		t.args = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
-		t._name = t.args.Contains("name") ? (string)t.args["name"] : null;
 		if (t.args.Contains("time")) t.time = Num("time", t.args);
 		if (t.args.Contains("delay")) t.delay = Num("delay", t.args);
-		if (t.args.Contains("easetype")) t.easeType = (EaseType)t.args["easetype"];
 		if (t.args.Contains("looptype")) t.loopType = (LoopType)t.args["looptype"];
 	}
 
