@@ -7,8 +7,6 @@ using Xunit;
 
 public class GameTests
 {
-	static string Text(string name) { return TestScene.Get<UILabel>(name).text; }
-	static bool Active(string name) { return Program.Find(name).activeInHierarchy; }
 	static Vector3 Pos(string name) { return Program.Find(name).transform.position; }
 	static Timer Timer() { return TestScene.Get<Timer>("GameController"); }
 	static Bike Bike(string name = "BikeRight") { return TestScene.Get<Bike>(name); }
@@ -54,11 +52,11 @@ public class GameTests
 		Assert.StartsWith("Tree", items[4]);
 		Assert.Equal(new Vector3(8, 1.5f, -0.4f), Program.Find("Items").transform.GetChild(0).position);
 
-		Assert.True(Active("BikeRight"));
-		Assert.False(Active("BikeLeft"));
+		Assert.True(TestScene.Active("BikeRight"));
+		Assert.False(TestScene.Active("BikeLeft"));
 		Assert.Equal(new Vector3(0, 2, 0), Pos("BikeRight"));
-		Assert.Equal("Press any key to start", Text("StartLabel"));
-		Assert.True(Active("StartLabel"));
+		Assert.Equal("Press any key to start", TestScene.Text("StartLabel"));
+		Assert.True(TestScene.Active("StartLabel"));
 	}
 
 	[Fact]
@@ -67,12 +65,12 @@ public class GameTests
 		string dir = TestScene.Load("Game");
 		TestScene.Run("tap W", "frames 10");
 		Assert.True(Timer().isPLaying());
-		Assert.NotEqual("00:00.000", Text("TimerLabel"));
+		Assert.NotEqual("00:00.000", TestScene.Text("TimerLabel"));
 		Assert.True(Bike().isControllable());
 		Assert.Same(Program.Find("BikeRight").transform, TestScene.Get<SmoothFollow>("MainCamera").target);
 
 		TestScene.Run("touch Finish(Clone) Player", "frames 1", "touch Strawberry(Clone) Player", "frames 1");
-		Assert.False(Active("PauseMenu"));
+		Assert.False(TestScene.Active("PauseMenu"));
 		Assert.False(TestScene.Get<RotateObject>("Finish(Clone)").enabled);
 		TestScene.Run("touch Strawberry(Clone) Player", "frames 1");
 		Assert.True(TestScene.Get<RotateObject>("Finish(Clone)").enabled);
@@ -80,12 +78,12 @@ public class GameTests
 
 		TestScene.Run("touch Finish(Clone) Player", "frames 12");
 		Assert.False(Timer().isPLaying());
-		Assert.Equal("Finished", Text("Title"));
-		string time = Text("RunTime");
-		Assert.Equal(time, Text("RecordTime"));
-		Assert.Equal("First Ride", Text("LevelName"));
-		Assert.Equal("00:25.500", Text("BestTime"));
-		Assert.True(Active("NewRecord"));
+		Assert.Equal("Finished", TestScene.Text("Title"));
+		string time = TestScene.Text("RunTime");
+		Assert.Equal(time, TestScene.Text("RecordTime"));
+		Assert.Equal("First Ride", TestScene.Text("LevelName"));
+		Assert.Equal("00:25.500", TestScene.Text("BestTime"));
+		Assert.True(TestScene.Active("NewRecord"));
 		string saves = File.ReadAllText(Path.Combine(dir, "saves.json"));
 		Assert.Contains("\"stat_level_record00\":" + Timer().playTime, saves);
 		Assert.Contains("\"stat_finishCount\":1", saves);
@@ -109,9 +107,9 @@ public class GameTests
 		Assert.Equal(20f, right.smoke.emissionRate);
 
 		TestScene.Run("release S", "tap Space", "frames 4");
-		Assert.True(Active("BikeRight"));
+		Assert.True(TestScene.Active("BikeRight"));
 		TestScene.Run("frames 1");
-		Assert.False(Active("BikeRight"));
+		Assert.False(TestScene.Active("BikeRight"));
 		Assert.True(Bike("BikeLeft").isControllable());
 		Assert.Equal(0.3f, Pos("BikeLeft").x, 3);
 		Assert.Same(Program.Find("BikeLeft").transform, TestScene.Get<SmoothFollow>("MainCamera").target);
@@ -132,13 +130,13 @@ public class GameTests
 		Assert.Equal(air, timer.inAirTime);
 
 		TestScene.Run("touch FrontWheel Wreckler", "frames 2");
-		string time = Text("TimerLabel");
+		string time = TestScene.Text("TimerLabel");
 		Assert.True(Bike().killed);
-		Assert.True(Active("Ragdoll"));
-		Assert.Equal("Press Space to restart", Text("CrashLabel"));
-		Assert.True(Active("CrashLabel"));
+		Assert.True(TestScene.Active("Ragdoll"));
+		Assert.Equal("Press Space to restart", TestScene.Text("CrashLabel"));
+		Assert.True(TestScene.Active("CrashLabel"));
 		TestScene.Run("touch Strawberry(Clone) Player", "frames 10");
-		Assert.Equal(time, Text("TimerLabel"));
+		Assert.Equal(time, TestScene.Text("TimerLabel"));
 		Assert.Equal(2, TestScene.Get<GameController>("GameController").strawberies);
 
 		GameController old = TestScene.Get<GameController>("GameController");
@@ -160,12 +158,12 @@ public class GameTests
 		TestScene.Run("tap W", "frames 8", "tap Escape");
 		Timer timer = Timer();
 		float paused = timer.playTime;
-		Assert.Equal("Paused", Text("Title"));
+		Assert.Equal("Paused", TestScene.Text("Title"));
 		Assert.False(Timer().isPLaying());
 		Assert.False(Bike().isControllable());
 		Assert.True(Bike().bikeBody.isKinematic);
 		TestScene.Run("frames 50", "tap Escape");
-		Assert.False(Active("PauseMenu"));
+		Assert.False(TestScene.Active("PauseMenu"));
 		Assert.True(Bike().isControllable());
 		Assert.InRange(timer.playTime - paused, 0f, 0.05f);
 	}
@@ -176,8 +174,8 @@ public class GameTests
 		TestScene.Load("Game");
 		TestScene.Run("tap W", "rotate BikeRight 170", "rotate BikeRight -170",
 			"rotate BikeRight 360", "rotate BikeRight 360", "rotate BikeRight -360", "tap Escape");
-		Assert.Equal("1 / 2", Text("Flips"));
-		Assert.Equal("0 / 2", Text("Strawberries"));
+		Assert.Equal("1 / 2", TestScene.Text("Flips"));
+		Assert.Equal("0 / 2", TestScene.Text("Strawberries"));
 	}
 
 	[Fact]
@@ -185,24 +183,24 @@ public class GameTests
 	{
 		TestScene.Load("Game", false, 0);
 		TestScene.Run("pad XBOX 360 For Windows", "frames 2");
-		Assert.Equal("Press A to start", Text("StartLabel"));
+		Assert.Equal("Press A to start", TestScene.Text("StartLabel"));
 		TestScene.Run("button joystick 1 button 0 on", "frames 1");
 		Assert.True(Timer().isPLaying());
-		Assert.False(Active("StartLabel"));
+		Assert.False(TestScene.Active("StartLabel"));
 		Assert.False(Bike().accelerate);
 		TestScene.Run("frames 1");
 		Assert.True(Bike().accelerate);
 
 		TestScene.Run("button joystick 1 button 0 off", "tap Escape");
-		Assert.True(Active("GamepadHints"));
+		Assert.True(TestScene.Active("GamepadHints"));
 		TestScene.Run("active Interstitial on", "tap Escape");
-		Assert.False(Active("Interstitial"));
-		Assert.True(Active("PauseMenu"));
+		Assert.False(TestScene.Active("Interstitial"));
+		Assert.True(TestScene.Active("PauseMenu"));
 		TestScene.Run("button joystick 1 button 1 on", "frames 1", "button joystick 1 button 1 off");
-		Assert.False(Active("PauseMenu"));
+		Assert.False(TestScene.Active("PauseMenu"));
 		Assert.True(Timer().isPLaying());
 		TestScene.Run("button joystick 1 button 7 on", "frames 1");
-		Assert.True(Active("PauseMenu"));
+		Assert.True(TestScene.Active("PauseMenu"));
 	}
 
 	[Fact]
@@ -210,14 +208,14 @@ public class GameTests
 	{
 		TestScene.Load("Game", false, 0);
 		TestScene.Run("pad Unknown Pad", "frames 2");
-		Assert.Equal("Tap to start", Text("StartLabel"));
+		Assert.Equal("Tap to start", TestScene.Text("StartLabel"));
 		TestScene.Run("click StartLabel", "frames 1");
-		Assert.True(Active("Tilt"));
-		Assert.True(Active("TrainingLean"));
+		Assert.True(TestScene.Active("Tilt"));
+		Assert.True(TestScene.Active("TrainingLean"));
 		Assert.False(Timer().isPLaying());
 		TestScene.Run("click Accelerate", "frames 1");
 		Assert.True(Timer().isPLaying());
-		Assert.False(Active("TrainingLean"));
+		Assert.False(TestScene.Active("TrainingLean"));
 		TestScene.Run("click Accelerate", "frames 2");
 		Assert.True(Bike().backWheel.angularVelocity.z < 0);
 
@@ -234,7 +232,7 @@ public class GameTests
 		TestScene.Run("tap W", "frames 10", "move BikeRight 5 3", "frames 10");
 		CollectAndFinish();
 		TestScene.Run("call GameController RestartLevel", "frames 2");
-		Assert.False(Active("GhostRightBody"));
+		Assert.False(TestScene.Active("GhostRightBody"));
 		TestScene.Run("tap W");
 		Assert.Equal(new Vector3(0, 2, 0), Pos("GhostRightBody"));
 		Assert.Equal(new Vector3(-0.8f, 1.5f, 0), Pos("GhostRightBackWheel"));
@@ -265,7 +263,7 @@ public class GameTests
 		PlayerLoop.LoadScene("Game");
 		TestScene.Run("tap W", "frames 5");
 		CollectAndFinish();
-		Assert.False(Active("NewRecord"));
+		Assert.False(TestScene.Active("NewRecord"));
 		Assert.False(File.Exists(Path.Combine(dir, "00.rpl")));
 	}
 
@@ -284,8 +282,8 @@ public class GameTests
 		for (int i = 0; i < 60; i++)
 		{
 			TestScene.Run("frames 1");
-			bool left = Active("GhostLeftBody");
-			Assert.NotEqual(left, Active("GhostRightBody"));
+			bool left = TestScene.Active("GhostLeftBody");
+			Assert.NotEqual(left, TestScene.Active("GhostRightBody"));
 			seen.Add((left, Pos(left ? "GhostLeftBody" : "GhostRightBody").x));
 		}
 		int firstLeft = seen.FindIndex(s => s.left);
@@ -317,22 +315,22 @@ public class GameTests
 		string dir = TestScene.Load("Game");
 		TestScene.Run("tap W", "click RecordButton", "frames 1");
 		Assert.True(Everyplay.IsRecording());
-		Assert.True(Active("RecordLabel"));
+		Assert.True(TestScene.Active("RecordLabel"));
 		TestScene.Run("click RecordButton", "frames 1");
 		Assert.False(Everyplay.IsRecording());
-		Assert.False(Active("RecordLabel"));
+		Assert.False(TestScene.Active("RecordLabel"));
 		Assert.Equal("watch-replay", TestScene.Get<UISprite>("RecordButton").spriteName);
 		TestScene.Run("click RecordButton", "frames 1");
 		Assert.False(Everyplay.IsRecording());
 		TestScene.Run("tap Escape");
-		Assert.True(Active("Replay"));
-		Assert.True(Active("Thumbnail"));
+		Assert.True(TestScene.Active("Replay"));
+		Assert.True(TestScene.Active("Thumbnail"));
 		Assert.Equal(Path.Combine(dir, "thumbnail.png"), TestScene.Get<PauseMenu>("PauseMenu").thumbPath);
 
 		TestScene.Load("Game");
 		TestScene.Run("tap W", "click RecordButton", "frames 1", "touch BackWheel Wreckler", "frames 1");
 		Assert.False(Everyplay.IsRecording());
-		Assert.True(Active("RecordButton"));
+		Assert.True(TestScene.Active("RecordButton"));
 		Assert.Equal("watch-replay", TestScene.Get<UISprite>("RecordButton").spriteName);
 	}
 
@@ -347,12 +345,12 @@ public class GameTests
 		File.WriteAllText(Path.Combine(dir, GlobalVar.BEST_REPLAY), Frame(0, 7) + Frame(0, 7));
 		PlayerLoop.LoadScene("TournamentGame");
 		TestScene.Run("tap W", "frames 2");
-		Assert.False(Active("RecordButton"));
+		Assert.False(TestScene.Active("RecordButton"));
 		Assert.Equal(7f, Pos("GhostRightBody").x);
 
 		CollectAndFinish();
-		Assert.Equal("Loops", Text("LevelName"));
-		Assert.False(Active("NextLevel"));
+		Assert.Equal("Loops", TestScene.Text("LevelName"));
+		Assert.False(TestScene.Active("NextLevel"));
 		Assert.True(File.Exists(Path.Combine(dir, GlobalVar.BEST_REPLAY_TEMP)));
 		Assert.Equal(record, File.Exists(Path.Combine(dir, "11" + GlobalVar.REPLAY_EXTENSION)));
 		TestScene.Run("call GameController NextLevel", "frames 1");

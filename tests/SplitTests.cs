@@ -6,8 +6,6 @@ using Xunit;
 
 public class SplitTests
 {
-	static string Text(string name) { return TestScene.Get<UILabel>(name).text; }
-	static bool Active(string name) { return Program.Find(name).activeInHierarchy; }
 	static Timer Timer() { return TestScene.Get<Timer>("SplitGameController"); }
 	static Bike Bike(string name) { return TestScene.Get<Bike>(name + "(Clone)"); }
 
@@ -31,25 +29,25 @@ public class SplitTests
 		string dir = Load("\"stat_level_current_split\":1,\"stat_level_current_pack_split\":1,\"stat_w_cur\":\"Wheel3\"");
 		Assert.Equal(new Rect(0, 0.5f, 1, 0.5f), TestScene.Get<Camera>("TopCamera").rect);
 		Assert.True(TestScene.Get<Camera>("BottomCamera").enabled);
-		Assert.True(Active("ShowcaseP1") && Active("ShowcaseP2"));
+		Assert.True(TestScene.Active("ShowcaseP1") && TestScene.Active("ShowcaseP2"));
 		Assert.Equal("Wheel3", TestScene.Get<SpriteRenderer>("BikeRight(Clone)/BackWheel").sprite.name);
 
 		// Ready! at once and again after 0.3 s, Set! after 0.6 s, GO! and the timer after 1.1 s.
 		TestScene.Run("tap W", "frames 23");
-		Assert.Equal("Ready!", Text("ReadyP2"));
+		Assert.Equal("Ready!", TestScene.Text("ReadyP2"));
 		TestScene.Run("frames 10");
-		Assert.Equal("Ready! Set!", Text("ReadyP1"));
+		Assert.Equal("Ready! Set!", TestScene.Text("ReadyP1"));
 		Assert.False(Timer().isPLaying());
 		TestScene.Run("frames 23");
-		Assert.Equal("Ready! Set! GO!", Text("ReadyP2"));
+		Assert.Equal("Ready! Set! GO!", TestScene.Text("ReadyP2"));
 		Assert.True(Timer().isPLaying());
 		TestScene.Run("hold W", "hold UpArrow", "frames 2", "release W", "release UpArrow");
 		Assert.True(Bike("BikeRight").backWheel.angularVelocity.z < 0);
 		Assert.True(Bike("BikeRightPlayer2").backWheel.angularVelocity.z < 0);
 
 		TestScene.Run("touch BikeRightPlayer2(Clone)/FrontWheel Wreckler", "frames 1");
-		Assert.True(Active("CrashP2") && Active("CrashP2Small"));
-		Assert.False(Active("CrashP1"));
+		Assert.True(TestScene.Active("CrashP2") && TestScene.Active("CrashP2Small"));
+		Assert.False(TestScene.Active("CrashP1"));
 		Assert.True(Bike("BikeRight").isControllable());
 		TestScene.Run("move BikeRightPlayer2(Clone) 9 9", "tap RightShift");
 		Bike fresh = Bike("BikeRightPlayer2");
@@ -57,18 +55,18 @@ public class SplitTests
 		Assert.True(fresh.isControllable());
 		Assert.Equal(new Vector3(0, 2, 0), fresh.transform.position);
 		Assert.Same(fresh.transform, TestScene.Get<SmoothFollow>("BottomCamera").target);
-		Assert.False(Active("BikeLeftPlayer2(Clone)"));
-		Assert.False(Active("CrashP2"));
+		Assert.False(TestScene.Active("BikeLeftPlayer2(Clone)"));
+		Assert.False(TestScene.Active("CrashP2"));
 
 		TestScene.Run("touch Strawberry(Clone) Player2", "frames 1", "touch Finish(Clone) Player", "frames 1");
-		Assert.False(Active("PauseMenu"));
+		Assert.False(TestScene.Active("PauseMenu"));
 		TestScene.Run("touch Strawberry(Clone) Player", "frames 1");
 		Assert.True(TestScene.Get<RotateObject>("Finish(Clone)").enabled);
 		TestScene.Run("touch Finish(Clone) Player", "frames 2");
 		Assert.False(Timer().isPLaying());
-		Assert.Equal("Finished", Text("Title"));
-		Assert.Equal("Loops", Text("LevelName"));
-		Assert.Equal(Text("RunTime"), Text("RecordTime"));
+		Assert.Equal("Finished", TestScene.Text("Title"));
+		Assert.Equal("Loops", TestScene.Text("LevelName"));
+		Assert.Equal(TestScene.Text("RunTime"), TestScene.Text("RecordTime"));
 		Assert.Contains("\"stat_level_record11\":" + Timer().getPlayer1Time(), File.ReadAllText(Path.Combine(dir, "saves.json")));
 		Assert.True(File.Exists(Path.Combine(dir, "11" + GlobalVar.REPLAY_EXTENSION)));
 	}
@@ -121,13 +119,13 @@ public class SplitTests
 		string dir = Load();
 		Start();
 		TestScene.Run("touch " + first + "(Clone)/BackWheel Wreckler", "frames 1");
-		Assert.True(Active(label) && Active(label + "Small"));
-		Assert.False(Active("CrashBoth"));
+		Assert.True(TestScene.Active(label) && TestScene.Active(label + "Small"));
+		Assert.False(TestScene.Active("CrashBoth"));
 		Assert.True(Timer().isPLaying());
 		TestScene.Run("touch " + second + "(Clone)/BackWheel Wreckler", "frames 1");
 		foreach (string name in new[] { "CrashP1", "CrashP2", "CrashBoth" })
-			Assert.True(Active(name));
-		Assert.False(Active(label + "Small"));
+			Assert.True(TestScene.Active(name));
+		Assert.False(TestScene.Active(label + "Small"));
 		Assert.False(Timer().isPLaying());
 
 		SplitGameController old = TestScene.Get<SplitGameController>("SplitGameController");
@@ -143,8 +141,8 @@ public class SplitTests
 		Start();
 		TestScene.Run("touch BikeRight(Clone)/BackWheel Wreckler", "frames 1", "touch Strawberry(Clone) Player2", "frames 1",
 			"touch Strawberry(Clone) Player2", "frames 1", "touch Finish(Clone) Player2", "frames 1");
-		Assert.True(Active("PauseMenu"));
-		Assert.False(Active("CrashP1") || Active("CrashP1Small") || Active("Divider"));
+		Assert.True(TestScene.Active("PauseMenu"));
+		Assert.False(TestScene.Active("CrashP1") || TestScene.Active("CrashP1Small") || TestScene.Active("Divider"));
 		Assert.Equal(Timer().getPlayer2Time(), Timer().getBestTimeSplitFloat());
 	}
 }

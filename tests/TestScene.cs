@@ -52,6 +52,16 @@ public static class TestScene
 		Run("frames " + frames);
 	}
 
+	public static string Text(string name)
+	{
+		return Get<UILabel>(name).text;
+	}
+
+	public static bool Active(string name)
+	{
+		return Program.Find(name).activeInHierarchy;
+	}
+
 	public static T Get<T>(string name) where T : Component
 	{
 		return Program.Find(name).GetComponent<T>();
