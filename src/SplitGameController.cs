@@ -745,7 +745,7 @@ public class SplitGameController : MonoBehaviour {
     /// start a second coroutine. The delays are 0.3 s, 0.3 s and 0.5 s, so the timer starts about
     /// 1.1 s after the input.
     /// </summary>
-    IEnumerator StartClickedCorotine()
+    IEnumerator StartClickedCorotine(bool showcase)
     {
         started = true;
         readySetGoing = true;
@@ -757,7 +757,7 @@ public class SplitGameController : MonoBehaviour {
             AudioSource.PlayClipAtPoint(readySetGoSound, transform.position);
         }
 
-        touchControllManager.StartClicked(false);
+        touchControllManager.StartClicked(showcase);
         cameraTarget.StartGame();
         cameraTargetPlayer2.StartGame();
         cameraTarget.target = bikebodyRight;
@@ -792,13 +792,12 @@ public class SplitGameController : MonoBehaviour {
 
     public void StartClicked()
     {
-        // This value is read but not used. Starting is blocked until a control scheme has been
-        // chosen in Update.
+        // Starting is blocked until a control scheme has been chosen in Update.
         bool showcase = StatisticsCollector.getShowcase ();
         if(touchControllManager.currentControllSheme() == GlobalVar.CONTROLL_SHEME_NONE){
             return;
         }
-         StartCoroutine (StartClickedCorotine ());
+         StartCoroutine (StartClickedCorotine (showcase));
     }
 
     public void setLimitsToCam(float borderLeft,float borderRight,float borderTop,float borderBottom)
@@ -936,6 +935,7 @@ public class SplitGameController : MonoBehaviour {
             return;
         }
         touchControllManager.showCrashLabelSplit(false, 1);
+        touchControllManager.Show(true);
         // The camera is pointed at a start object before the old bike is destroyed, so it never
         // follows a destroyed transform.
         cameraTarget.target = levelController.StartFinishOtherObjects[0].transform;
@@ -971,6 +971,7 @@ public class SplitGameController : MonoBehaviour {
             return;
         }
         touchControllManager.showCrashLabelSplit(false, 2);
+        touchControllManager.Show(true);
         cameraTargetPlayer2.target = levelController.StartFinishOtherObjects[0].transform;
         
         Destroy(bikeRightPlayer2);

@@ -85,6 +85,24 @@ public class SplitTests
 		Assert.Equal(0f, Bike("BikeRightPlayer2").leanHingeJoints[0].spring.targetPosition);
 	}
 
+	[Fact]
+	public void OnTouchTheFirstTapShowsBothRidersButtonsAndACrashedRiderComesBackByATapOnItsLabel()
+	{
+		Load("", false, 1);
+		TestScene.Run("click StartLabel", "frames 60");
+		Assert.False(TestScene.Active("StartLabel"));
+		Assert.True(TestScene.Active("RightHand") && TestScene.Active("RightHandPlayer2"));
+		TestScene.Run("click UI/Controls/RightHand/Accelerate", "frames 1");
+		Assert.True(Bike("BikeRight").accelerate);
+
+		TestScene.Run("touch BikeRightPlayer2(Clone)/FrontWheel Wreckler", "frames 1");
+		Assert.False(TestScene.Active("RightHandPlayer2"));
+		TestScene.Run("move BikeRightPlayer2(Clone) 9 9", "click CrashP2Small", "frames 1");
+		Assert.False(TestScene.Active("CrashP2Small"));
+		Assert.Equal(new Vector3(0, 2, 0), Bike("BikeRightPlayer2").transform.position);
+		Assert.True(TestScene.Active("RightHand") && TestScene.Active("RightHandPlayer2"));
+	}
+
 	// Finish frames of rider 1 and rider 2 (0: none); the timer stops at the last one or at frame 50.
 	[Theory]
 	[InlineData(0, 0)]

@@ -59,6 +59,9 @@ public static class SplitGameScene
 			touch.rightHandObjects[0], Parts.Pad("RightHandPlayer2", t, split, true, "Player2") };
 		touch.leftHandObjects = touch.leftHandObjectsIpad = new GameObject[] {
 			touch.leftHandObjects[0], Parts.Pad("LeftHandPlayer2", t, split, true, "Player2") };
+		// The small crash labels are the tap targets that bring each rider back.
+		touch.crashSplitsmall[0].AddComponent<UIButton>().onClick.Add(new EventDelegate(split, "RestartPlayer1"));
+		touch.crashSplitsmall[1].AddComponent<UIButton>().onClick.Add(new EventDelegate(split, "RestartPlayer2"));
 		split.touchControllManager = touch;
 		split.pauseMenu = Parts.Menu(ui, split);
 		split.loadingScreen = Parts.Label("Loading", ui, "Loading...", false).gameObject;
