@@ -17,6 +17,7 @@ public static class Program
 		string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? "MainMenu";
 		if (args.Contains("--keyboard"))
 			GlobalVar.forceKeyboardControlls = true;
+		GameScene.tilt = args.Contains("--tilt");
 		Scenes.Register();
 		PlayerLoop.onSceneLoaded = name => Console.WriteLine("scene " + name);
 		PlayerLoop.LoadScene(scene);

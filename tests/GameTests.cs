@@ -204,9 +204,11 @@ public class GameTests
 	}
 
 	[Fact]
-	public void OnTouchTheFirstTapShowsTheControlsTheNextStartsAndTiltLeans()
+	public void OnATiltBuildTheFirstTapShowsTheControlsTheNextStartsAndTiltLeans()
 	{
-		TestScene.Load("Game", false, 0);
+		TestScene.Fresh(false);
+		GameScene.tilt = true;
+		PlayerLoop.LoadScene("Game");
 		TestScene.Run("pad Unknown Pad", "frames 2");
 		Assert.Equal("Tap to start", TestScene.Text("StartLabel"));
 		TestScene.Run("click StartLabel", "frames 1");
@@ -223,6 +225,28 @@ public class GameTests
 		Assert.Equal(-120f, Bike().leanHingeJoints[0].spring.targetPosition);
 		TestScene.Run("tilt 0", "frames 30");
 		Assert.Equal(0f, Bike().leanHingeJoints[0].spring.targetPosition);
+	}
+
+	[Fact]
+	public void OnTouchTheStoredLeftHandednessShowsTheLeftHandSet()
+	{
+		string dir = TestScene.Fresh(false);
+		File.WriteAllText(Path.Combine(dir, "saves.json"), "{\"stat_left_handed\":1}");
+		PlayerLoop.LoadScene("Game");
+		TestScene.Run("frames 1", "click StartLabel", "frames 1");
+		Assert.True(TestScene.Active("LeftHand"));
+		Assert.False(TestScene.Active("RightHand") || TestScene.Active("Tilt"));
+		TestScene.Run("click UI/Controls/LeftHand/Accelerate", "frames 1");
+		Assert.True(Timer().isPLaying());
+	}
+
+	[Fact]
+	public void TheMirroredBikesBackWheelSpinsTheOtherWayAndRaisesTheEnginePitch()
+	{
+		TestScene.Load("Game");
+		TestScene.Run("tap W", "tap Space", "frames 5", "hold W", "frames 3");
+		Assert.True(Bike("BikeLeft").backWheel.angularVelocity.z > 0);
+		Assert.True(TestScene.Get<AudioSource>("GameController").pitch > 1);
 	}
 
 	[Fact]

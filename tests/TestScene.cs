@@ -24,6 +24,7 @@ public static class TestScene
 		errors.Clear();
 		PlayerLoop.onException = errors.Add;
 		GlobalVar.forceKeyboardControlls = keyboard;
+		GameScene.tilt = false;
 		string dir = Path.Combine(Path.GetTempPath(), "bike-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);

@@ -5,6 +5,9 @@ using UnityEngine;
 
 public static class GameScene
 {
+	/// <summary>A tilt build leans by the accelerometer; its touch controls are then the Tilt set.</summary>
+	public static bool tilt;
+
 	public static void Build(bool tournament)
 	{
 		GameObject go = Parts.Node("GameController");
@@ -16,8 +19,7 @@ public static class GameScene
 		game.statisticsCollector = go.AddComponent<StatisticsCollector>();
 		game.EngineAudioSource = go.AddComponent<AudioSource>();
 		game.tournament = tournament;
-		// The phone build leans by tilting; the touch controls then show the Tilt set.
-		game.accelerometer = true;
+		game.accelerometer = tilt;
 
 		game.levelController = Parts.Level(game, null);
 

@@ -166,8 +166,6 @@ public static class Parts
 		GameObject go = Node(name);
 		go.tag = player2 ? "Player2" : "Player";
 		Transform t = go.transform;
-		if (left)
-			t.rotation = Quaternion.Euler(0, 180, 0);
 		Bike bike = go.AddComponent<Bike>();
 		bike.bikeBody = go.AddComponent<Rigidbody>();
 		bike.left = left;
@@ -207,6 +205,9 @@ public static class Parts
 			custom.frontWheel = new SpriteRenderer[] { front, front };
 			custom.helmet = new SpriteRenderer[] { helmet, helmet };
 		}
+		// Turned once its parts are on, so that they turn with the body as in the prefab.
+		if (left)
+			t.rotation = Quaternion.Euler(0, 180, 0);
 		return bike;
 	}
 
