@@ -17,6 +17,9 @@ public static class Program
 		string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? "MainMenu";
 		if (args.Contains("--keyboard"))
 			GlobalVar.forceKeyboardControlls = true;
+		int height = Array.IndexOf(args, "--height");
+		if (height >= 0)
+			Screen.height = int.Parse(args[height + 1]);
 		Scenes.Register();
 		PlayerLoop.onSceneLoaded = name => Console.WriteLine("scene " + name);
 		PlayerLoop.LoadScene(scene);
@@ -94,7 +97,7 @@ public static class Program
 			UnityEngine.Object.Destroy(ground);
 			break;
 		case "click":
-			UICamera.Notify(Find(rest), "OnClick", null);
+			UICamera.Click(Find(rest));
 			break;
 		case "call":
 			Call(Find(w[1]), w[2], w.Skip(3).ToArray());

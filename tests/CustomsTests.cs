@@ -51,6 +51,18 @@ public class CustomsTests
 		Assert.Equal("BuyWithSecrets", item.getNext(1).name);
 	}
 
+	// Return, NGUI's submit key, clicks the focused object: the default tab opens its list, a locked wheel its buy menu.
+	[Fact]
+	public void ReturnClicksTheFocusedObject()
+	{
+		TestScene.Load("Customs");
+		TestScene.Run("tap DownArrow", "tap Return");
+		Assert.True(TestScene.Active("WheelsPanel"));
+		TestScene.Run("tap DownArrow", "tap DownArrow", "tap Return");
+		Assert.True(TestScene.Active("BuyMenu"));
+		Assert.Equal("10", TestScene.Text("TicketPrice"));
+	}
+
 	static PadController Pad()
 	{
 		TestScene.Fresh();

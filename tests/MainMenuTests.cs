@@ -113,6 +113,22 @@ public class MainMenuTests
 		Assert.Equal("1", TestScene.Get<UILabel>("UI/LevelPanel/LevelGrid/LevelCard1/Label").text);
 	}
 
+	// The first key press focuses the first card; the next ones step card to card, wrap at both ends (the
+	// last step on the pad's d-pad) and spring the panel to the focused card.
+	[Fact]
+	public void KeysMoveTheFocusFromCardToCard()
+	{
+		TestScene.Load("MainMenu");
+		TestScene.Run("tap RightArrow", "tap D", "frames 150");
+		Assert.Equal("LevelCard1", UICamera.selectedObject.name);
+		Assert.Equal(-400f, Program.Find("LevelPanel").transform.localPosition.x, 1);
+		TestScene.Run("tap RightArrow", "tap RightArrow");
+		Assert.Equal("LevelCard0", UICamera.selectedObject.name);
+		TestScene.Run("pad XBOX 360 For Windows", "axis 1_6th axis -1", "frames 1", "axis 1_6th axis 0", "frames 150");
+		Assert.Equal("LevelCard2", UICamera.selectedObject.name);
+		Assert.Equal(-800f, Program.Find("LevelPanel").transform.localPosition.x, 1);
+	}
+
 	[Theory]
 	[InlineData(640, "MainMenu", "Controlls")]
 	[InlineData(641, "MainMenuHD", "ControllsHD")]

@@ -32,9 +32,10 @@ public static class CustomsScene
 		cc.loadingScreen = Parts.Label("Loading", null, "Loading...").gameObject;
 		cc.loadingScreen.SetActive(false);
 
-		// The shop's UI, shown by the controller's Start.
+		// The shop's UI with NGUI's UICamera (the submit key), shown by the controller's Start.
 		Transform ui = Parts.Node("CustomsPanel", null).transform;
 		cc.curtomsPanel = ui.gameObject;
+		ui.gameObject.AddComponent<UICamera>();
 		cc.curtomsPanel.SetActive(false);
 		Counter("Tickets", ui, true, false);
 		Counter("Secrets", ui, false, true);

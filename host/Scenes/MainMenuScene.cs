@@ -10,6 +10,7 @@ public static class MainMenuScene
 	{
 		// The menu's controller: the pack's cards, the session timer the statistics add.
 		GameObject root = new GameObject("MenuController");
+		root.AddComponent<PadController>();
 		MainMenuController menu = root.AddComponent<MainMenuController>();
 		Timer timer = root.AddComponent<Timer>();
 		root.AddComponent<EveryPlayMyController>();
@@ -19,6 +20,7 @@ public static class MainMenuScene
 		MusicController menuMusic = music.AddComponent<MusicController>();
 		menuMusic.music = music.AddComponent<AudioSource>();
 		menuMusic.music.clip = new AudioClip { name = "MenuTheme" };
+		menu.menuMusic = menuMusic;
 
 		// A bike on the menu's backdrop, the camera following it and its turning wheel.
 		GameObject bike = Parts.Node("MenuBike", null);
@@ -29,8 +31,9 @@ public static class MainMenuScene
 		wheel.AddComponent<RotateObject>().axisSpeed = new Vector3(0, 0, -90);
 		Parts.Node("WheelMark", wheel.transform, 1, 0);
 
-		// The UI root swaps in the SD or HD atlases for the screen.
+		// The UI root: NGUI's UICamera (the submit key) and the SD or HD atlases for the screen.
 		GameObject ui = Parts.Node("UI", null);
+		ui.AddComponent<UICamera>();
 		AtlasReplacement atlas = ui.AddComponent<AtlasReplacement>();
 		atlas.referenceMenuAtlas = PlayerLoop.Prefab(new GameObject("MenuAtlas")).AddComponent<UIAtlas>();
 		atlas.referenceControllsAtlas = PlayerLoop.Prefab(new GameObject("ControllsAtlas")).AddComponent<UIAtlas>();

@@ -75,6 +75,20 @@ public class UICamera : MonoBehaviour
 	{
 		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
+
+	// Not an NGUI API: a press and release of the pointer on go. As in NGUI, the press selects
+	// the object it hits and the release on it sends OnClick.
+	public static void Click(GameObject go)
+	{
+		if (go != null && go.activeInHierarchy) selectedObject = go;
+		Notify(go, "OnClick", null);
+	}
+
+	// NGUI's submit key: its release clicks the selected object.
+	void Update()
+	{
+		if (Input.GetKeyUp(KeyCode.Return)) Notify(selectedObject, "OnClick", null);
+	}
 }
 
 public class UIAtlas : MonoBehaviour
