@@ -11,6 +11,15 @@ public class GameTests
 	static Timer Timer() { return TestScene.Get<Timer>("GameController"); }
 	static Bike Bike(string name = "BikeRight") { return TestScene.Get<Bike>(name); }
 
+	/// <summary>A fresh save folder holding one file, then the Game scene loaded on it; returns the folder.</summary>
+	static string LoadWith(string file, string text, bool keyboard = true)
+	{
+		string dir = TestScene.Fresh(keyboard);
+		File.WriteAllText(Path.Combine(dir, file), text);
+		PlayerLoop.LoadScene("Game");
+		return dir;
+	}
+
 	static void CollectAndFinish()
 	{
 		int n = 0;
@@ -230,9 +239,7 @@ public class GameTests
 	[Fact]
 	public void OnTouchTheStoredLeftHandednessShowsTheLeftHandSet()
 	{
-		string dir = TestScene.Fresh(false);
-		File.WriteAllText(Path.Combine(dir, "saves.json"), "{\"stat_left_handed\":1}");
-		PlayerLoop.LoadScene("Game");
+		LoadWith("saves.json", "{\"stat_left_handed\":1}", false);
 		TestScene.Run("frames 1", "click StartLabel", "frames 1");
 		Assert.True(TestScene.Active("LeftHand"));
 		Assert.False(TestScene.Active("RightHand") || TestScene.Active("Tilt"));
@@ -282,9 +289,7 @@ public class GameTests
 	[Fact]
 	public void ANonRecordFinishWritesNoReplay()
 	{
-		string dir = TestScene.Fresh();
-		File.WriteAllText(Path.Combine(dir, "saves.json"), "{\"stat_level_record00\":0.01}");
-		PlayerLoop.LoadScene("Game");
+		string dir = LoadWith("saves.json", "{\"stat_level_record00\":0.01}");
 		TestScene.Run("tap W", "frames 5");
 		CollectAndFinish();
 		Assert.False(TestScene.Active("NewRecord"));
@@ -296,9 +301,7 @@ public class GameTests
 	[InlineData(false)]
 	public void TheGhostLerpsWithinASideSnapsOnASideChangeAndLoopsOrStopsAtTheEnd(bool loop)
 	{
-		string dir = TestScene.Fresh();
-		File.WriteAllText(Path.Combine(dir, "00.rpl"), Frame(0, 0) + Frame(0, 10) + Frame(1, 20));
-		PlayerLoop.LoadScene("Game");
+		LoadWith("00.rpl", Frame(0, 0) + Frame(0, 10) + Frame(1, 20));
 		TestScene.Run(1);
 		TestScene.Get<ReplayPlayer>("GameController").loopReplay = loop;
 		TestScene.Run("tap W");
@@ -325,9 +328,7 @@ public class GameTests
 	[Fact]
 	public void AReplayFileWithoutTwoFramesShowsNoGhost()
 	{
-		string dir = TestScene.Fresh();
-		File.WriteAllText(Path.Combine(dir, "00.rpl"), "0,0|1,2,0|1,2,0|1,2,0|1,2,0|0|0|0|0|");
-		PlayerLoop.LoadScene("Game");
+		LoadWith("00.rpl", "0,0|1,2,0|1,2,0|1,2,0|1,2,0|0|0|0|0|");
 		TestScene.Run("tap W", "frames 30");
 		foreach (Transform t in Program.Find("Ghost").transform)
 			Assert.False(t.gameObject.activeSelf);
