@@ -71,10 +71,10 @@ private string[] mPADS = {
 			mPadDataOld[i]=mPadData[i].Copy ();
 		}
 		
-		// The pad count follows whatever Unity reports, which can exceed the four allocated
-		// packets and would then index past the arrays.
+		// The pad count follows whatever Unity reports, up to the four allocated packets; further
+		// names, such as stale entries of replugged pads, are not read.
 		mPadName = Input.GetJoystickNames ();
-		mActivePadCount=mPadName.Length;
+		mActivePadCount=Mathf.Min(mPadName.Length, mMAXCONTROLLERS);
 		// A pad whose name matches no entry keeps its last packet values, apart from the dead zone
 		// being applied again.
 		for(int padId=0; padId<mActivePadCount; padId++){

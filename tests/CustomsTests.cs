@@ -84,6 +84,19 @@ public class CustomsTests
 		Assert.True(pad.isDown(ControllerButtons.BUTA));
 	}
 
+	// Names past the fourth, such as stale entries of replugged pads, are not read.
+	[Fact]
+	public void OnlyTheFirstFourReportedPadsAreRead()
+	{
+		PadController pad = Pad();
+		for (int i = 0; i < 4; i++)
+			Input.AddJoystick("XBOX 360 For Windows");
+		Input.SetButton("joystick 1 button 0", true);
+		TestScene.Run(1);
+		Assert.Equal(4, pad.PadCount());
+		Assert.True(pad.isPressed(ControllerButtons.BUTA));
+	}
+
 	[Fact]
 	public void SticksHaveADeadZoneAndReportTheirReleaseOnce()
 	{
