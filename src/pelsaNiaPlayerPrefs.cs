@@ -20,8 +20,9 @@ public class pelsaNiaPlayerPrefs : Singleton<pelsaNiaPlayerPrefs>
 	
 	public void SavePrefsFromCloud(string json)
 	{
-		// Replaces the whole table with the imported JSON and writes it to disk right away.
-		table = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+		// Replaces the whole table with the imported JSON and writes it to disk right away. Text
+		// that is not a JSON object leaves the table as it was.
+		table = MiniJSON.Json.Deserialize(json) as Dictionary<string, object> ?? table;
 		SavePrefs();
 	}
 	
@@ -50,9 +51,9 @@ public class pelsaNiaPlayerPrefs : Singleton<pelsaNiaPlayerPrefs>
 		
 		if(!string.IsNullOrEmpty(json))
 		{	
-			// If the JSON's top level is not an object, the as cast leaves table null, so a later
-			// LoadPrefs call reads the file again.
-			table = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;		
+			// If the JSON's top level is not an object, as for a corrupt or truncated file, the
+			// table starts empty.
+			table = MiniJSON.Json.Deserialize(json) as Dictionary<string, object> ?? new Dictionary<string, object>();		
 		}
 		else
 		{			

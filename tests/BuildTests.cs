@@ -143,12 +143,13 @@ public class BuildTests
 	}
 
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void PrefsFromMissingOrEmptyFileGiveDefaults(bool emptyFile)
+	[InlineData(null)]
+	[InlineData("")]
+	[InlineData("{\"i\":")]
+	public void PrefsFromMissingEmptyOrCorruptFileGiveDefaults(string file)
 	{
 		string dir = TestScene.Fresh();
-		if (emptyFile) File.WriteAllText(dir + GlobalVar.SAVES_NAME, "");
+		if (file != null) File.WriteAllText(dir + GlobalVar.SAVES_NAME, file);
 		var prefs = Singleton<pelsaNiaPlayerPrefs>.Instance;
 		prefs.LoadPrefs();
 		Assert.Equal(3, prefs.GetInt("i", 3));

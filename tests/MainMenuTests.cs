@@ -40,6 +40,10 @@ public class MainMenuTests
 		TestScene.Run("frames 1");
 		Assert.False(overlay.activeSelf);
 		Assert.Equal("{\"stat_sound\":0,\"stat_left_handed\":1}", File.ReadAllText(dir + GlobalVar.SAVES_NAME));
+		// A cloud slot that holds no JSON object leaves the saves as they are.
+		File.WriteAllText(Path.Combine(dir, "cloud.json"), "[1]");
+		TestScene.Run("click LoadButton", "frames 1");
+		Assert.Equal("{\"stat_sound\":0,\"stat_left_handed\":1}", File.ReadAllText(dir + GlobalVar.SAVES_NAME));
 
 		TestScene.Run("active Settings off", "active Settings on");
 		Assert.False(TestScene.Get<UIToggle>("MusicToggle").value);
