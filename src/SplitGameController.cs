@@ -255,17 +255,17 @@ public class SplitGameController : MonoBehaviour {
        
             }
             
-            if (Input.GetKeyUp(KeyCode.Escape) && !finished) {
+            if (Input.GetKeyUp(KeyCode.Escape) && !finished && !finishedPlayer2) {
                 if (!pauseMenu.interstitialShowing) {
                     PauseResume();
                 } else {
                     pauseMenu.CloseInterstitial();
                 }
-            } else if (padC.isPressed(ControllerButtons.PAUSE) && !finished) {
+            } else if (padC.isPressed(ControllerButtons.PAUSE) && !finished && !finishedPlayer2) {
                 if (!pauseMenu.interstitialShowing) {
                     PauseResume();
                 }
-            } else if (game_paused && padC.isPressed(ControllerButtons.BUTB) && !finished) {
+            } else if (game_paused && padC.isPressed(ControllerButtons.BUTB) && !finished && !finishedPlayer2) {
                 if (!pauseMenu.interstitialShowing) {
                     PauseResume();
                 } else {
@@ -366,7 +366,7 @@ public class SplitGameController : MonoBehaviour {
             
             // Escape is ignored during the countdown on the keyboard path only, so the coroutine
             // cannot be interrupted halfway there.
-            if (Input.GetKeyUp (KeyCode.Escape) && !finished && !readySetGoing) {               
+            if (Input.GetKeyUp (KeyCode.Escape) && !finished && !finishedPlayer2 && !readySetGoing) {               
                 if (!pauseMenu.interstitialShowing) {
                     PauseResume ();
                 } else {
@@ -400,7 +400,7 @@ public class SplitGameController : MonoBehaviour {
                     LeanForwardEnd ();
                 }
             }
-            if (Input.GetKeyUp (KeyCode.Escape) && !finished) {               
+            if (Input.GetKeyUp (KeyCode.Escape) && !finished && !finishedPlayer2) {               
                 if (!pauseMenu.interstitialShowing) {
                     PauseResume ();
                 } else {
@@ -948,6 +948,7 @@ public class SplitGameController : MonoBehaviour {
         crashed = false;
         bikeRight = Instantiate (bikeRightPrefab) as GameObject;
         bikeLeft = Instantiate (bikeLeftPrefab)  as GameObject;
+        bikeLeft.SetActive (false);
 
         bikebodyRight = bikeRight.transform;
         bikebodyLeft = bikeLeft.transform;
@@ -980,6 +981,7 @@ public class SplitGameController : MonoBehaviour {
         crashedPlayer2 = false;
         bikeRightPlayer2 = Instantiate (bikeRight2Prefab) as GameObject;
         bikeLeftPlayer2 = Instantiate (bikeLeft2Prefab)  as GameObject;
+        bikeLeftPlayer2.SetActive (false);
         
         bikebodyRightPlayer2 = bikeRightPlayer2.transform;
         bikebodyLeftPlayer2 = bikeLeftPlayer2.transform;

@@ -101,6 +101,9 @@ public class SplitTests
 		Assert.False(TestScene.Active("CrashP2Small"));
 		Assert.Equal(new Vector3(0, 2, 0), Bike("BikeRightPlayer2").transform.position);
 		Assert.True(TestScene.Active("RightHand") && TestScene.Active("RightHandPlayer2"));
+		TestScene.Run("touch BikeRight(Clone)/FrontWheel Wreckler", "frames 1", "click CrashP1Small", "frames 1");
+		Assert.True(Bike("BikeRight").isControllable());
+		Assert.False(TestScene.Active("BikeLeft(Clone)"));
 	}
 
 	// Finish frames of rider 1 and rider 2 (0: none); the timer stops at the last one or at frame 50.
@@ -162,5 +165,7 @@ public class SplitTests
 		Assert.True(TestScene.Active("PauseMenu"));
 		Assert.False(TestScene.Active("CrashP1") || TestScene.Active("CrashP1Small") || TestScene.Active("Divider"));
 		Assert.Equal(Timer().getPlayer2Time(), Timer().getBestTimeSplitFloat());
+		TestScene.Run("frames 30", "tap Escape", "frames 1");
+		Assert.Equal("Finished", TestScene.Text("Title"));
 	}
 }

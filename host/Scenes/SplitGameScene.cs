@@ -5,12 +5,11 @@ using UnityEngine;
 
 public static class SplitGameScene
 {
-	// The bike prefabs are stored inactive: the controller activates the facing it puts in play.
+	// The bike prefabs are stored active, as prefab assets are: the controller hides the clones it
+	// does not put in play.
 	static GameObject Prefab(string name, bool left, Timer timer, bool player2)
 	{
-		GameObject bike = Parts.Bike(name, left, timer, true, player2).gameObject;
-		bike.SetActive(false);
-		return PlayerLoop.Prefab(bike);
+		return PlayerLoop.Prefab(Parts.Bike(name, left, timer, true, player2).gameObject);
 	}
 
 	public static void Build()
