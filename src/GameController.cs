@@ -237,7 +237,7 @@ public class GameController : MonoBehaviour {
 		if (path != null) {
 			thumbPath = path;
 
-			if(game_paused){
+			if(game_paused || finished){
 				pauseMenu.ThumbGet ( path );
 			}
 		} else {

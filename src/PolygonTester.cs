@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -91,7 +92,7 @@ public class PolygonTester : MonoBehaviour {
 		if (layersNode != null) { // if backgrounds exist
 			foreach (XmlNode incno in layersNode.ChildNodes) { // create layers
 				if (incno.Name == "layeroffset") 
-					CreateLayer(float.Parse(incno.Attributes["x"].Value), float.Parse(incno.Attributes["y"].Value), bool.Parse(incno.Attributes["frontlayer"].Value));
+					CreateLayer(float.Parse(incno.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(incno.Attributes["y"].Value, CultureInfo.InvariantCulture), bool.Parse(incno.Attributes["frontlayer"].Value));
 			}
 		}
 
@@ -108,8 +109,8 @@ public class PolygonTester : MonoBehaviour {
 				}
 				
 				if (info.Name == "time") { // best level time
-					if (info.InnerText != null) 
-						bestTime = float.Parse(info.InnerText);
+					if (!string.IsNullOrEmpty(info.InnerText)) 
+						bestTime = float.Parse(info.InnerText, CultureInfo.InvariantCulture);
 				}
 
 				if (info.Name == "border") { // border texture
@@ -132,10 +133,10 @@ public class PolygonTester : MonoBehaviour {
 		// walls are built before any terrain.
 		XmlNode limitsNode = xmlDoc.GetElementsByTagName("limits").Item(0); // get level limits
 		setLimits(
-				float.Parse(limitsNode.Attributes["left"].Value), 
-				float.Parse(limitsNode.Attributes["right"].Value), 
-				float.Parse(limitsNode.Attributes["top"].Value), 
-				float.Parse(limitsNode.Attributes["bottom"].Value)
+				float.Parse(limitsNode.Attributes["left"].Value, CultureInfo.InvariantCulture), 
+				float.Parse(limitsNode.Attributes["right"].Value, CultureInfo.InvariantCulture), 
+				float.Parse(limitsNode.Attributes["top"].Value, CultureInfo.InvariantCulture), 
+				float.Parse(limitsNode.Attributes["bottom"].Value, CultureInfo.InvariantCulture)
 				);
 		
 		XmlNodeList levelContentNode = xmlDoc.GetElementsByTagName("block"); // get all the objects
@@ -164,7 +165,7 @@ public class PolygonTester : MonoBehaviour {
 				
 				if (itemInf.Name == "position") { // pos
 					
-					pos = new Vector3(float.Parse(itemInf.Attributes["x"].Value), float.Parse(itemInf.Attributes["y"].Value), 0);
+					pos = new Vector3(float.Parse(itemInf.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(itemInf.Attributes["y"].Value, CultureInfo.InvariantCulture), 0);
 					
 					// TryParse writes false on a bad value, so an unparsable flag reads as false
 					// and does not throw.
@@ -183,7 +184,7 @@ public class PolygonTester : MonoBehaviour {
 				}
 				
 				if (itemInf.Name == "vertex") { // vertex data
-					Vector2 tmp2 = new Vector2(float.Parse(itemInf.Attributes["x"].Value), float.Parse(itemInf.Attributes["y"].Value));
+					Vector2 tmp2 = new Vector2(float.Parse(itemInf.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(itemInf.Attributes["y"].Value, CultureInfo.InvariantCulture));
 					
 					vertices.Add(tmp2); // add to object vertices
 					
@@ -261,7 +262,7 @@ public class PolygonTester : MonoBehaviour {
 					if (posi.Name == "position") { 
 						// The start position is kept without the 0.25 lift that setStart applies.
 						// LoadLevel later adds 1 to y before reporting it.
-						startpos = new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0);
+						startpos = new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0);
 						setStart(startpos);
 					}
 				}
@@ -270,7 +271,7 @@ public class PolygonTester : MonoBehaviour {
 			case "EndOfLevel": // finish
 				foreach (XmlNode posi in levelItem) {
 					if (posi.Name == "position") {
-						setFinish(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0));
+						setFinish(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0));
 					}
 				}
 				break;
@@ -278,7 +279,7 @@ public class PolygonTester : MonoBehaviour {
 			case "Strawberry": // strawberry
 				foreach (XmlNode posi in levelItem) {
 					if (posi.Name == "position") {
-						setStrawberry(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0));
+						setStrawberry(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0));
 					}
 				}
 				break;
@@ -286,7 +287,7 @@ public class PolygonTester : MonoBehaviour {
 			case "Secret": // secret
 				foreach (XmlNode posi in levelItem) {
 					if (posi.Name == "position") {
-						setSecret(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0));
+						setSecret(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0));
 					}
 				}
 				break;
@@ -294,7 +295,7 @@ public class PolygonTester : MonoBehaviour {
 			case "Wrecker": // wrecker
 				foreach (XmlNode posi in levelItem) {
 					if (posi.Name == "position") {
-						setWrecker(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0));
+						setWrecker(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0));
 					}
 				}
 				break;
@@ -305,11 +306,11 @@ public class PolygonTester : MonoBehaviour {
 						// A checkpoint without an angle attribute is placed unrotated, at 0
 						// degrees.
 						if (posi.Attributes["angle"] != null) {
-							setCheckpoint(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0),
-											float.Parse(posi.Attributes["angle"].Value));
+							setCheckpoint(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0),
+											float.Parse(posi.Attributes["angle"].Value, CultureInfo.InvariantCulture));
 						}
 						else {
-							setCheckpoint(new Vector3(float.Parse(posi.Attributes["x"].Value), float.Parse(posi.Attributes["y"].Value), 0), 0);
+							setCheckpoint(new Vector3(float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture), 0), 0);
 						}
 					}
 				}
@@ -322,13 +323,13 @@ public class PolygonTester : MonoBehaviour {
 					
 				foreach (XmlNode posi in levelItem) {
 					if (posi.Name == "position") {
-						pos.x = float.Parse(posi.Attributes["x"].Value);
-						pos.y = float.Parse(posi.Attributes["y"].Value);
+						pos.x = float.Parse(posi.Attributes["x"].Value, CultureInfo.InvariantCulture);
+						pos.y = float.Parse(posi.Attributes["y"].Value, CultureInfo.InvariantCulture);
 					}
 					if (posi.Name == "param") {
 						// The z param is stored as given. setTree negates it.
 						if (posi.Attributes["name"] != null && posi.Attributes["name"].Value == "z") {
-							pos.z = float.Parse(posi.Attributes["value"].Value);
+							pos.z = float.Parse(posi.Attributes["value"].Value, CultureInfo.InvariantCulture);
 						}
 						else if (posi.Attributes["name"] != null && posi.Attributes["name"].Value == "name") {
 							if (posi.Attributes["value"].Value == "Tree1") {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -26,6 +27,7 @@ public class Recorder : MonoBehaviour {
 	}
 	
 	public void StartRecord() {
+		saveString = string.Empty;
 		stoped = false;
 		saveEnabled = true;
 	}
@@ -79,7 +81,7 @@ public class Recorder : MonoBehaviour {
 			
 			// Each record has this layout: time, then a bike flag (0 for right, 1 for left), then
 			// x,y,z for each part, then each part's z rotation, all separated by '|'.
-			string elem = Time.time+",";
+			string elem = Time.time.ToString(CultureInfo.InvariantCulture)+",";
 			string line = string.Empty;
 			string rot = string.Empty;
 			
@@ -88,16 +90,16 @@ public class Recorder : MonoBehaviour {
 				// right is active
 				elem += "0" + "|";
 				for (int i = 0; i < rightbike.Length; i++) {
-					line += rightbike[i].transform.position.x + "," + rightbike[i].transform.position.y + "," + rightbike[i].transform.position.z + "|";
-					rot += rightbike[i].transform.rotation.eulerAngles.z + "|";
+					line += rightbike[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + rightbike[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + rightbike[i].transform.position.z.ToString(CultureInfo.InvariantCulture) + "|";
+					rot += rightbike[i].transform.rotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "|";
 				}
 				elem += line + rot;
 			}
 			else {
 				elem += "1" + "|";
 				for (int i = 0; i < leftbike.Length; i++) {
-					line += leftbike[i].transform.position.x + "," + leftbike[i].transform.position.y + "," + leftbike[i].transform.position.z + "|";
-					rot += leftbike[i].transform.rotation.eulerAngles.z + "|";
+					line += leftbike[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + leftbike[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + leftbike[i].transform.position.z.ToString(CultureInfo.InvariantCulture) + "|";
+					rot += leftbike[i].transform.rotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + "|";
 				}
 				elem += line + rot;
 			}

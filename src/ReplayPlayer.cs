@@ -10,6 +10,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class ReplayPlayer : MonoBehaviour {
 	/// <summary>
@@ -49,6 +50,7 @@ public class ReplayPlayer : MonoBehaviour {
 			isReady = true;
 		}
 		
+		StopAllCoroutines();
 		StartCoroutine(PlayReplay());
 	}
 	
@@ -71,6 +73,7 @@ public class ReplayPlayer : MonoBehaviour {
 	public void Play(){
 		if(isReady){
 			isPlaying = true;
+			StopAllCoroutines();
 			StartCoroutine(PlayReplay());
 		}
 	}
@@ -81,11 +84,16 @@ public class ReplayPlayer : MonoBehaviour {
 		}
 		isPlaying = !isPlaying;
 		if(isPlaying){
+			// A frame still running from before the pause is dropped, so only one coroutine plays.
+			StopAllCoroutines();
 			StartCoroutine(PlayReplay());
 		}
 	}
 	
 	public void StopPlay(){
+		StopAllCoroutines();
+		position = 1;
+		state = -1;
 		isReady = false;
 		isPlaying = false;
 	}
@@ -124,10 +132,10 @@ public class ReplayPlayer : MonoBehaviour {
 			for (int a = 1; a<tempArray.Length-1; a++){
 				if(a<= sizeOfPosRot){
 					string[] tempay = tempArray[a].Split (","[0]);
-					positions[a-1] = new Vector3(System.Convert.ToSingle(tempay[0]),System.Convert.ToSingle(tempay[1]),System.Convert.ToSingle(tempay[2]));
+					positions[a-1] = new Vector3(System.Convert.ToSingle(tempay[0], CultureInfo.InvariantCulture),System.Convert.ToSingle(tempay[1], CultureInfo.InvariantCulture),System.Convert.ToSingle(tempay[2], CultureInfo.InvariantCulture));
 				}
 				else{
-					rotations[a-sizeOfPosRot-1] = System.Convert.ToSingle(tempArray[a]);
+					rotations[a-sizeOfPosRot-1] = System.Convert.ToSingle(tempArray[a], CultureInfo.InvariantCulture);
 				}
 			}
 						

@@ -183,8 +183,9 @@ public class SmoothFollow : MonoBehaviour {
 				// Clears the local offset from setDirection or StartGame, so the view is centred
 				// on the parent.
 				transform.localPosition = Vector3.zero;
-				// For a 200-wide level this gives 200*20/64 = 62.5.
-				camera.orthographicSize = levelWidth*20/64;
+				// Half the view height that spans the level's width on this screen, e.g. 56.25 for a
+				// 200-wide level on 16:9.
+				camera.orthographicSize = tempCameraSizeHeight/2;
 				
 				if(tempCameraSizeHeight >= levelHeight){
 					float screenY = top-(levelHeight/2);
@@ -252,7 +253,7 @@ public class SmoothFollow : MonoBehaviour {
 				float screenX = right-levelWidth/2;
 			
 				transform.localPosition = Vector3.zero;
-				camera.orthographicSize = levelWidth*20/64;
+				camera.orthographicSize = tempCameraSizeHeight/2;
 			
 				if(tempCameraSizeHeight >= levelHeight){
 					float screenY = top-(levelHeight/2);
@@ -287,7 +288,7 @@ public class SmoothFollow : MonoBehaviour {
 				float screenX = right-levelWidth/2;
 				
 				transform.localPosition = Vector3.zero;
-				camera.orthographicSize = levelWidth*20/64;
+				camera.orthographicSize = tempCameraSizeHeight/2;
 				
 				if(tempCameraSizeHeight >= levelHeight){
 					float screenY = top-(levelHeight/2);

@@ -1,6 +1,7 @@
 // The Game and TournamentGame scenes' jobs (the level built from XML, a ride from start to finish,
 // ghost replay, screen recording, the tournament ride) and the rules they rest on.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,15 @@ public class GameTests
 	static string Frame(int side, float x)
 	{
 		return "\n+0," + side + "|" + x + ",2,0|" + x + ",1.5,0|" + x + ",1.5,0|" + x + ",3,0|0|0|0|0|";
+	}
+
+	// n right-side frames, one unit apart.
+	static string Frames(int n)
+	{
+		string text = "";
+		for (int i = 0; i < n; i++)
+			text += Frame(0, i);
+		return text;
 	}
 
 	[Fact]
@@ -382,5 +392,80 @@ public class GameTests
 		Assert.Equal("TournamentGame", PlayerLoop.sceneName);
 		TestScene.Run("tap Escape");
 		Assert.Equal("Tournament", PlayerLoop.sceneName);
+	}
+
+	// A phone whose language writes decimals with a comma still reads the level's numbers, and
+	// writes and reads its replays with points.
+	[Fact]
+	public void UnderACommaDecimalCultureTheLevelAndTheReplayKeepTheirNumbers()
+	{
+		string dir = TestScene.Fresh();
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		PlayerLoop.LoadScene("Game");
+		TestScene.Run("frames 2");
+		Assert.Equal(new Vector3(36, 0.75f, 0), Pos("Finish(Clone)"));
+		TestScene.Run("tap W", "frames 5");
+		CollectAndFinish();
+		Assert.Contains("|-0.8,1.5,0|", File.ReadAllText(Path.Combine(dir, "00.rpl")));
+		TestScene.Run("call GameController RestartLevel", "frames 2", "tap W");
+		Assert.Equal(new Vector3(-0.8f, 1.5f, 0), Pos("GhostRightBackWheel"));
+	}
+
+	[Fact]
+	public void ASecondRecordingInTheSceneSavesOnlyItsOwnSamples()
+	{
+		string dir = TestScene.Load("Game");
+		Recorder recorder = TestScene.Get<Recorder>("GameController");
+		recorder.StartRecord();
+		TestScene.Run("frames 50");
+		recorder.SaveReplay(0, 0);
+		TestScene.Run("frames 10");
+		recorder.StartRecord();
+		TestScene.Run("frames 20");
+		recorder.SaveReplay(0, 1);
+		TestScene.Run("frames 10");
+		Assert.True(File.ReadAllText(Path.Combine(dir, "01.rpl")).Length < File.ReadAllText(Path.Combine(dir, "00.rpl")).Length);
+	}
+
+	// Escape twice within one ghost frame: the ghost goes on at one frame each 0.2 s.
+	[Fact]
+	public void AQuickPauseAndResumeKeepsOneGhostRunning()
+	{
+		LoadWith("00.rpl", Frames(40));
+		ReplayPlayer ghost = TestScene.Get<ReplayPlayer>("GameController");
+		TestScene.Run("tap W", "frames 20", "tap Escape", "tap Escape");
+		int from = ghost.position;
+		TestScene.Run("frames 50");
+		Assert.InRange(ghost.position - from, 4, 6);
+	}
+
+	[Fact]
+	public void AGhostStoppedMidwayPlaysAShorterReplayFromItsStart()
+	{
+		string dir = LoadWith("00.rpl", Frames(40));
+		ReplayPlayer ghost = TestScene.Get<ReplayPlayer>("GameController");
+		TestScene.Run("tap W", "frames 60");
+		ghost.StopPlay();
+		File.WriteAllText(Path.Combine(dir, "00.rpl"), Frame(0, 7) + Frame(0, 8));
+		ghost.LoadLevel(0, 0);
+		ghost.Play();
+		Assert.Equal(7f, Pos("GhostRightBody").x);
+		TestScene.Run("frames 30");
+	}
+
+	// A level higher than 100 is shown at its full width on a 16:9 screen, from its bottom edge.
+	[Fact]
+	public void TheShowcaseOfAHighLevelSpansItsWidthOnTheScreen()
+	{
+		TestScene.Load("Game");
+		SmoothFollow follow = TestScene.Get<SmoothFollow>("MainCamera");
+		follow.setLimitsToCam(0, 200, 120, 0);
+		follow.StartLevelShowcase(new Vector3(10, 5, 0));
+		float size = TestScene.Get<Camera>("MainCamera").orthographicSize;
+		Assert.Equal(200f, size * 2 * Screen.width / Screen.height, 3);
+		Assert.Equal(size, Pos("MainCameraRig").y, 3);
 	}
 }
