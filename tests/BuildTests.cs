@@ -1,4 +1,4 @@
-// Tests of the rules the jobs rest on, through the scripts: triangulation, edge quads, HSV colours,
+// Tests of the rules the scenes rest on, through the scripts: triangulation, edge quads, HSV colours,
 // the prefs file and StatisticsCollector's progress, levels and unlock prices.
 using System;
 using System.Collections.Generic;

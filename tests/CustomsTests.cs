@@ -1,4 +1,4 @@
-// The Customs scene's job (buying a part) and the focus and pad rules its navigation rests on.
+// The Customs scene (buying a part) and the focus and pad rules its navigation rests on.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The Game and TournamentGame scenes' jobs (the level built from XML, a ride from start to finish,
+// The Game and TournamentGame scenes (the level built from XML, a ride from start to finish,
 // ghost replay, screen recording, the tournament ride) and the rules they rest on.
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// The SplitGame scene's job (two riders racing on the split level) and the rules it rests on:
+// The SplitGame scene (two riders racing on the split level) and the rules it rests on:
 // Timer's best split time and the crash labels for each order of crashes and finishes.
 using System.IO;
 using UnityEngine;
