@@ -90,9 +90,9 @@ public class PolygonTester : MonoBehaviour {
 		// Layers must be created before any block, because blocks index globalLayers by layerid.
 		XmlNode layersNode = xmlDoc.GetElementsByTagName("layeroffsets").Item(0); // get backgrounds layers data
 		if (layersNode != null) { // if backgrounds exist
-			foreach (XmlNode incno in layersNode.ChildNodes) { // create layers
-				if (incno.Name == "layeroffset") 
-					CreateLayer(float.Parse(incno.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(incno.Attributes["y"].Value, CultureInfo.InvariantCulture), bool.Parse(incno.Attributes["frontlayer"].Value));
+			foreach (XmlNode layerOffset in layersNode.ChildNodes) { // create layers
+				if (layerOffset.Name == "layeroffset") 
+					CreateLayer(float.Parse(layerOffset.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(layerOffset.Attributes["y"].Value, CultureInfo.InvariantCulture), bool.Parse(layerOffset.Attributes["frontlayer"].Value));
 			}
 		}
 
@@ -184,9 +184,9 @@ public class PolygonTester : MonoBehaviour {
 				}
 				
 				if (itemInf.Name == "vertex") { // vertex data
-					Vector2 tmp2 = new Vector2(float.Parse(itemInf.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(itemInf.Attributes["y"].Value, CultureInfo.InvariantCulture));
+					Vector2 vertex = new Vector2(float.Parse(itemInf.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(itemInf.Attributes["y"].Value, CultureInfo.InvariantCulture));
 					
-					vertices.Add(tmp2); // add to object vertices
+					vertices.Add(vertex); // add to object vertices
 					
 					// Consecutive vertices with the same edge name form one decoration run. A
 					// vertex with a different name flushes the current run and starts a new one
@@ -208,10 +208,10 @@ public class PolygonTester : MonoBehaviour {
 								effectLine.transform.position = pos;
 							}
 							edgeEffect = new EdgeEffect();
-							edgeEffect.addVertice(tmp2, itemInf.Attributes["edge"].Value);
+							edgeEffect.addVertice(vertex, itemInf.Attributes["edge"].Value);
 						}
 						else {
-							edgeEffect.addVertice(tmp2, itemInf.Attributes["edge"].Value);
+							edgeEffect.addVertice(vertex, itemInf.Attributes["edge"].Value);
 						}
 					}
 					else {
@@ -519,13 +519,13 @@ public class PolygonTester : MonoBehaviour {
     }
 	
 	// draw edge effects
-	void DrawLineEffects(Vector2[] vertices2D, GameObject pos, string effectName) {
+	void DrawLineEffects(Vector2[] vertices2D, GameObject effectLine, string effectName) {
 		
 		if (vertices2D == null) return;
 		
 		GameObject go = new GameObject("lineeffect");
 		
-		go.transform.parent = pos.transform;
+		go.transform.parent = effectLine.transform;
 		// The strip sits 0.1 in front of the block so it draws over the block's surface.
 		go.transform.position = new Vector3(0, 0, -0.1f);
 		
@@ -545,10 +545,10 @@ public class PolygonTester : MonoBehaviour {
 		Matrix4x4 matrix = Matrix4x4.TRS(new Vector3(0, 0.03f, 0), Quaternion.Euler(0, 0, 0), new Vector3(4, 1, 1));
 		Vector2[] arr = new Vector2[vertices.Length];
 		
-		bool valdort = true;
+		bool leftU = true;
 		// only works for rects
 		for (int i = 0; i < arr.Length / 2; i++) { 
-			if (valdort) {
+			if (leftU) {
 				Vector3 res1 = matrix.MultiplyPoint(new Vector3(0, 1, 0));
 				Vector3 res2 = matrix.MultiplyPoint(new Vector3(0, 0, 0));
 				
@@ -562,7 +562,7 @@ public class PolygonTester : MonoBehaviour {
 				arr[i] = new Vector2(res1.x, res1.y);
 				arr[vertices.Length-1-i] = new Vector2(res2.x, res2.y);
 			}
-			valdort = !valdort;
+			leftU = !leftU;
 		}
 		
 		objMesh.uv = arr;
