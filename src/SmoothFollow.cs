@@ -162,9 +162,9 @@ public class SmoothFollow : MonoBehaviour {
 		// x>y
 		if(levelWidth > levelHeight){
 			//y < 50 % von x
-			float fourtyPercent = levelHeight *20/40;
-			// fourtyPercent is levelHeight/2, so this branch needs a level at least 100 high.
-			if(fourtyPercent >= 50){
+			float halfLevelHeight = levelHeight *20/40;
+			// halfLevelHeight is levelHeight/2, so this branch needs a level at least 100 high.
+			if(halfLevelHeight >= 50){
 				//kamera y < bildschirmhšhe x/y aufloesung
 				float tempCameraSizeHeight = levelWidth * screenHeight/screenWidth;
 				float followHeight = levelHeight - tempCameraSizeHeight;
@@ -271,10 +271,10 @@ public class SmoothFollow : MonoBehaviour {
 		//x==y
 		else {
 			//y < 50 % von x
-			float thirtyPercent = levelHeight *20/40;
+			float halfLevelHeight = levelHeight *20/40;
 			// Square levels of height 60 or more pan vertically. Smaller ones are centred with
 			// size levelHeight/2.
-			if(thirtyPercent >= 30){
+			if(halfLevelHeight >= 30){
 				//kamera y < bildschirmhšhe x/y aufloesung
 				float tempCameraSizeHeight = levelWidth * screenHeight/screenWidth;
 				float followHeight = levelHeight - tempCameraSizeHeight;
@@ -309,7 +309,7 @@ public class SmoothFollow : MonoBehaviour {
 				float screenX = right-(levelWidth/2);
 				
 				transform.localPosition = Vector3.zero;
-				camera.orthographicSize = thirtyPercent;
+				camera.orthographicSize = halfLevelHeight;
 				mparent.position = new Vector3(screenX,screenY,mparent.position.z);
 			}
 		}
