@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class EdgeEffect{
 	private List<Vector2> currentvertices = new List<Vector2>();
-	private List<Vector2> currentverticesAnother = new List<Vector2>();
+	private List<Vector2> currentverticesBelow = new List<Vector2>();
 	private string lastname = "0";
 	
 	public EdgeEffect(){
@@ -15,7 +15,7 @@ public class EdgeEffect{
 		pos.y = pos.y-0.5f;
 		// The offset copy sits 0.5 below and is stored in reverse order, so index Count-1-pos
 		// matches currentvertices[pos].
-		currentverticesAnother.Insert(0, pos);
+		currentverticesBelow.Insert(0, pos);
 		lastname = name;
 		
 	}
@@ -25,7 +25,7 @@ public class EdgeEffect{
 	}
 	
 	public int getSize(){
-		return currentvertices.Count+currentverticesAnother.Count;
+		return currentvertices.Count+currentverticesBelow.Count;
 	}
 	
 	/// <summary>
@@ -40,8 +40,8 @@ public class EdgeEffect{
 		Vector2[] result = new Vector2[4];
 		result[0] = currentvertices[pos];
 		result[1] = currentvertices[pos+1];
-		result[2] = currentverticesAnother[currentverticesAnother.Count -1 - pos -1];
-		result[3] = currentverticesAnother[currentverticesAnother.Count -1 -pos];
+		result[2] = currentverticesBelow[currentverticesBelow.Count -1 - pos -1];
+		result[3] = currentverticesBelow[currentverticesBelow.Count -1 -pos];
 		
 		return result;
 		
