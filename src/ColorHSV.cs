@@ -132,7 +132,6 @@ internal class ColorHSV
 
 	public static Color GetRandomColor(float h, float s, float v)
 	{
-		ColorHSV chsv = new ColorHSV(h, s, v);
-		return chsv.ToColor();
+		return new ColorHSV(h, s, v).ToColor();
 	}
 }
