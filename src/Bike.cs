@@ -236,11 +236,11 @@ public class Bike : MonoBehaviour
 		killed = true;
 		controllable = false;
 
-		HingeJoint[] temp = lowerleg.GetComponents<HingeJoint>();
+		HingeJoint[] lowerLegJoints = lowerleg.GetComponents<HingeJoint>();
 
-		for (int i = 0; i < temp.Length; i++)
+		for (int i = 0; i < lowerLegJoints.Length; i++)
 		{
-			temp[i].useSpring = false;
+			lowerLegJoints[i].useSpring = false;
 		}
 
 		for (int i = 0; i < humanBikeConnectJoints.Length; i++)
