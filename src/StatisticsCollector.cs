@@ -833,9 +833,9 @@ public class StatisticsCollector :MonoBehaviour {
 	/// </summary>
 	public static bool isMusicEnabled()
 	{
-		int lh = Singleton<pelsaNiaPlayerPrefs>.Instance.GetInt(STAT_PREF_SOUND,1);
+		int music = Singleton<pelsaNiaPlayerPrefs>.Instance.GetInt(STAT_PREF_SOUND,1);
 		
-		if(lh==0)
+		if(music==0)
 		{
 			return false;
 		}
@@ -849,9 +849,9 @@ public class StatisticsCollector :MonoBehaviour {
 	/// </summary>
 	public static bool isSfxEnabled()
 	{
-		int lh = Singleton<pelsaNiaPlayerPrefs>.Instance.GetInt(STAT_PREF_SFX,1);
+		int sfx = Singleton<pelsaNiaPlayerPrefs>.Instance.GetInt(STAT_PREF_SFX,1);
 		
-		if(lh==0)
+		if(sfx==0)
 		{
 			return false;
 		}
