@@ -154,15 +154,15 @@ public class SplitGameController : MonoBehaviour {
 
         // Gamepad mode needs at least two pads and at least one recognised pad. Otherwise input
         // falls back to the keyboard if it is forced, and then to touch.
-        int num = padC.PadCount ();
+        int padCount = padC.PadCount ();
 
         //try to find skey among gamepads
         bool anyKnown = false;
-        for (int i = 0; i < num; ++i) {
+        for (int i = 0; i < padCount; ++i) {
             anyKnown |= padC.KnownPad (i);
         }
 
-        if (num > 1 && anyKnown) {
+        if (padCount > 1 && anyKnown) {
             // The control scheme is set only while it is still NONE, so the first input path that
             // becomes active keeps it for the whole session.
             if (touchControllManager.currentControllSheme () == GlobalVar.CONTROLL_SHEME_NONE) {
